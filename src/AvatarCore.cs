@@ -1,4 +1,3 @@
-using Alritix.UnitConverter;
 using Soomla.Store;
 
 namespace Alritix.AOM

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement; 
 using UnityEngine.UI;
 using SmartLocalization;
-using Parse;
 using UnityEngine.Analytics;
 using System;
 using ChartboostSDK;
@@ -264,8 +262,9 @@ namespace Alritix.AOM
         /// <summary>
         /// Update this instance.
         /// </summary>
-        void Update()
+        protected override void Update()
         {
+            base.Update();
             if(VersionCheckerManager.Instance.VersionPass)
             {
                 // Input is read when there are credits left, or once the character is past level

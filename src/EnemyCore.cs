@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Soomla.Data;
 using Soomla.Store;
 using Alritix.AOM;
 

@@ -3,10 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using Soomla.Store;
-using AssemblyCSharp;
 using ChartboostSDK;
 using SmartLocalization;
-using Parse;
 
 namespace Alritix.AOM
 {

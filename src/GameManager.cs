@@ -5,8 +5,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Holoville.HOTween;
-using Parse;
 using SmartLocalization;
 using Soomla.Store;
 

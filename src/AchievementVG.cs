@@ -1,0 +1,35 @@
+using Soomla.Store;
+
+namespace Alritix.AOM
+{
+	/// <summary>
+	/// An achievement on one stat: its balance counts the goals reached.
+	/// </summary>
+	public class AchievementVG : VirtualItem
+	{
+		private StatType statType;
+		private double[] goals;
+
+		public AchievementVG(string itemId, StatType statType, double[] goals) : base(itemId)
+		{
+			this.statType = statType;
+			this.goals = goals;
+		}
+
+		/// <summary>
+		/// The stat the achievement follows.
+		/// </summary>
+		public StatType StatType
+		{
+			get { return statType; }
+		}
+
+		/// <summary>
+		/// The stat value of the next goal; double.MaxValue once every goal is reached.
+		/// </summary>
+		public double NextGoal
+		{
+			get { return GetBalance() < goals.Length ? goals[GetBalance()] : double.MaxValue; }
+		}
+	}
+}

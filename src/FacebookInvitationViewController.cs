@@ -1,0 +1,9 @@
+namespace Alritix.AOM
+{
+    /// <summary>
+    /// The Facebook friend invitation menu; it pauses the game while open (UI/Prefab/Overlay/FacebookInvitationMenuView).
+    /// </summary>
+    public class FacebookInvitationViewController : UIOverlayViewController
+    {
+    }
+}
