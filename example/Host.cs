@@ -64,7 +64,10 @@ namespace Alritix.AOM.Example
 			return 0;
 		}
 
-		static void Run(string[] w)
+		/// <summary>
+		/// Plays one command (its words), as typed.
+		/// </summary>
+		public static void Run(params string[] w)
 		{
 			switch (w[0])
 			{

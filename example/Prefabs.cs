@@ -157,6 +157,7 @@ namespace Alritix.AOM.Example
 					GameObject page = Obj("page_" + i, go);
 					Localized(page, "title", "notice_title_" + i);
 					Toggle t = Add<Toggle>(page, "dontShowToggle_" + i);
+					t.isOn = false;
 					Btn(page, "nextButton", v.ChangeContent);
 					v.page.Add(page);
 					v.dontShowToggle.Add(t);
@@ -173,6 +174,7 @@ namespace Alritix.AOM.Example
 					v.btns.Add(Btn(go, names[i], v.PressPromotion).gameObject);
 				}
 				v.dontShowToggle = Add<Toggle>(go, "dontShowToggle");
+				v.dontShowToggle.isOn = false;
 			});
 			View<MoetifactGachaResultViewController>("MoetifactGachaResultMenuView", (go, v) =>
 			{
@@ -251,7 +253,7 @@ namespace Alritix.AOM.Example
 				GameObject go = Obj("FieldGuideView", null, false);
 				FieldGuideViewController v = go.AddComponent<FieldGuideViewController>();
 				v.fieldGuideLayoutGrid = Add<GridLayoutGroup>(go, "fieldGuideLayoutGrid");
-				v.fieldGuideLayoutGrid.cellSize = new Vector2(200, 1400);
+				v.fieldGuideLayoutGrid.cellSize = new Vector2(1080, 1400);
 				v.fieldGuideLayoutGrid.spacing = new Vector2(20, 0);
 				v.fieldGuideLayoutRect = v.fieldGuideLayoutGrid.GetComponent<RectTransform>();
 				v.fieldGuideScrollViewRect = Add<RectTransform>(go, "fieldGuideScrollView");

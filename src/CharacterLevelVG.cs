@@ -3,8 +3,8 @@ using Soomla.Store;
 namespace Alritix.AOM
 {
 	/// <summary>
-	/// A hero; its level is its balance (0: not summoned). A raised level raises OnHeroLevelUp
-	/// unless notify is false.
+	/// A hero; its level is its balance (0: not summoned). A raised level raises OnHeroLevelUp,
+	/// and any change OnGoldPriceUpdated (the heroes are drawn again), unless notify is false.
 	/// </summary>
 	public class CharacterLevelVG : VirtualItem
 	{
@@ -24,6 +24,10 @@ namespace Alritix.AOM
 			if (notify && balance > 0)
 			{
 				EventManager.HeroLevelUp(ItemId, balance);
+			}
+			if (notify)
+			{
+				EventManager.GoldPriceUpdated();
 			}
 			return balance;
 		}

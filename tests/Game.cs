@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Alritix.AOM;
 using Alritix.AOM.Example;
 using UnityEngine;
@@ -17,16 +18,44 @@ namespace Alritix.AOM.Tests
 	{
 		public const float Step = 0.05f;
 
+		/// <summary>
+		/// A new game; prefs are `i|f|s TAB key TAB value` lines, as the host's prefs file holds them.
+		/// </summary>
 		public static void Start(string prefs = null)
 		{
-			EngineHost.Reset();
-			string file = Path.Combine(Path.GetTempPath(), "aom-tests", Guid.NewGuid().ToString("N") + ".prefs");
+			string file = Path.Combine(Path.GetTempPath(), "aom-tests", Guid.NewGuid().ToString("N"), "game.prefs");
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
 			if (prefs != null)
 			{
 				File.WriteAllText(file, prefs);
 			}
+			Restart(file);
+		}
+
+		/// <summary>
+		/// Ends the running game as a process end would (prefs saved, statics gone) and starts it again on the file.
+		/// </summary>
+		public static void Restart(string file = null)
+		{
+			file = file ?? EngineHost.PrefsFile;
+			if (EngineHost.PrefsFile != null)
+			{
+				EngineHost.Quit();
+			}
+			EngineHost.Reset();
+			foreach (Type t in typeof(GameManager).Assembly.GetTypes().Concat(typeof(Soomla.Store.StoreEvents).Assembly.GetTypes()))
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!t.ContainsGenericParameters && !f.IsInitOnly && !f.IsLiteral && (f.FieldType == t || typeof(Delegate).IsAssignableFrom(f.FieldType)))
+					{
+						f.SetValue(null, null);
+					}
+				}
+			}
 			EngineHost.PrefsFile = file;
+			// Gold is read back from the store's storage once a process, at start.
+			typeof(AOMStoreInventory).GetField("gold", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, double.Parse(Soomla.KeyValueStorage.GetValue("aom.gold.balance") ?? "0", System.Globalization.CultureInfo.InvariantCulture));
 			Scenes.Register();
 			EngineHost.LoadScene("LoadingScene");
 			for (int f = 0; f < 1200 && GameManager.instance == null; f++)

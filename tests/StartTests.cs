@@ -14,5 +14,16 @@ namespace Alritix.AOM.Tests
 			Assert.Contains("currentWaveText: 0 / 10", screen);
 			Assert.Contains("StoryIntroView(Clone)", screen);
 		}
+
+		[Fact]
+		public void ReturningPlayerGetsTheNoticeBoardInTheSavedLanguage()
+		{
+			Game.Start("s\tPLAYER_NAME\tAki\ni\tPP_TUTORIAL_COMPLETED_7\t1\ns\tPP_LANGUAGE\tja\n");
+			Game.Wait(3);
+			string screen = Game.Screen();
+			Assert.Contains("NoticeDynamicMenuView(Clone)/contentText: ", screen);
+			Assert.DoesNotContain("StoryIntroView(Clone)", screen);
+			Assert.Matches("enemyName: [^\\x00-\\x7F]", screen);
+		}
 	}
 }

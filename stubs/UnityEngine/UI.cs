@@ -259,7 +259,7 @@ namespace UnityEngine.UI
 	/// </summary>
 	public class InputField : Selectable
 	{
-		public string text = string.Empty;
+		public string text { get; set; } = string.Empty;
 	}
 
 	#endregion Selectables

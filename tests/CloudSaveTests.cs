@@ -1,0 +1,33 @@
+using System.IO;
+using Alritix.AOM.Example;
+using UnityEngine;
+using Xunit;
+
+namespace Alritix.AOM.Tests
+{
+	public class CloudSaveTests
+	{
+		[Fact]
+		public void CloudSaveIsRestoredOnAFreshStartAndResetGameWipesIt()
+		{
+			Game.Start("i\tPP_STAGE\t12\ni\tPP_WAVE\t3\ns\tPLAYER_NAME\tAki\n");
+			Game.Wait(3);
+			Host.Run("click", "AOMStoreInventory", "GiveDiamond", "40");
+			Host.Run("focus", "off");
+
+			// Another device: no prefs, only the cloud save beside them.
+			Game.Restart(Path.Combine(Path.GetDirectoryName(EngineHost.PrefsFile), "fresh.prefs"));
+			Game.Wait(3);
+			string screen = Game.Screen();
+			Assert.Contains("currentStageText: 12", screen);
+			Assert.Contains("diamondBalance: 40", screen);
+
+			Host.Run("click", "settingButton");
+			Host.Run("click", "resetButton");
+			Host.Run("click", "closeButton");
+			Game.Wait(3);
+			Assert.Equal(0, AOMStoreInventory.GetDiamondBalance());
+			Assert.Contains("StoryIntroView(Clone)/title", Game.Screen());
+		}
+	}
+}

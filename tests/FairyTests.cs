@@ -1,0 +1,28 @@
+using Alritix.AOM.Example;
+using Xunit;
+
+namespace Alritix.AOM.Tests
+{
+	public class FairyTests
+	{
+		[Fact]
+		public void TappedFairyGivesAPresentAndTheMaxStageBossEndsTheWorld()
+		{
+			Game.Start("i\tPP_STAGE\t2000\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ni\tPP_TUTORIAL_COMPLETED_2\t1\n");
+			for (int s = 0; s < 300 && !GameManager.instance.fairyTreasureBoxBtn.gameObject.activeSelf; s++)
+			{
+				Game.Wait(1);
+			}
+			Host.Run("tap", "fairyTreasureBoxBtn");
+			Game.Wait(3);
+			Assert.True(AOMStoreInventory.GetGoldBalance() > 0 || AvatarSkillCore.Instance.ShadowCloneRemainDuration() > 0);
+
+			Host.Run("click", "bossFightButton");
+			Host.Run("click", "item_doom", "Give", "1");
+			Host.Run("click", "GameItemCore", "UseItem", "item_doom");
+			Game.Wait(5);
+			Assert.Contains("EndOfWorldOverlayView(Clone)/title", Game.Screen());
+			Assert.Contains("currentStageText: 2000", Game.Screen());
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using Alritix.AOM.Example;
+using UnityEngine;
+using Xunit;
+
+namespace Alritix.AOM.Tests
+{
+	public class HeroTests
+	{
+		[Fact]
+		public void HeroesKillWithoutTapsAndADeadOneRevivesWhenItsTimeHasCome()
+		{
+			string revived = "1:" + DateTime.Now.AddMinutes(-1).ToBinary() + ";";
+			Game.Start("s\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\ns\titem.HE2.balance\t50\ns\tPP_HERO_REVIVE_TIME\t" + revived + "\n");
+			Game.Wait(5);
+			Assert.DoesNotContain("currentWaveText: 0 / 10", Game.Screen());
+			Assert.True(HeroCore.Instance.AllHeroAlive);
+			Host.Run("click", "skillButton_1");
+			Assert.Contains("HeroSkillMenuView(Clone)/heroLevel: Lv. 50", Game.Screen());
+		}
+
+		[Fact]
+		public void BossPastStageFiftyKillsAHeroAndDiamondsReviveItFromTheMenu()
+		{
+			Game.Start("i\tPP_STAGE\t55\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\ns\tcurrency.currency_diamond.balance\t100\n");
+			EngineHost.Seed(1);
+			Game.Wait(3);
+			Host.Run("click", "bossFightButton");
+			Game.Wait(32);
+			Assert.Contains("HeroReviveMenuView(Clone)/reviveCostText: 55", Game.Screen());
+			Host.Run("click", "reviveButton");
+			Assert.True(HeroCore.Instance.AllHeroAlive);
+			Assert.Contains("diamondBalance: 45", Game.Screen());
+		}
+	}
+}

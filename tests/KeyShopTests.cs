@@ -1,0 +1,29 @@
+using Alritix.AOM.Example;
+using Xunit;
+
+namespace Alritix.AOM.Tests
+{
+	public class KeyShopTests
+	{
+		[Fact]
+		public void KeyShopBillingAnswersUnpaidAndGemsBuyTheKey()
+		{
+			Game.Start("i\tPP_STAGE\t12\ni\tPP_WAVE\t3\ns\tPLAYER_NAME\tAki\n");
+			Game.Wait(3);
+			Host.Run("click", "galleryButton");
+			Game.Wait(2);
+			Host.Run("click", "Boss_011", "OpenKeyShop", "key_another_world");
+			Assert.Contains("BuyItemOverlay(Clone)/priceMoney: $2.99", Game.Screen());
+			Host.Run("click", "BuyItemOverlay", "CostMoney");
+			Assert.Equal(0, AOMAssets.AnotherWorldKeyGIVG.GetBalance());
+
+			AOMStoreInventory.GiveDiamond(600);
+			Host.Run("click", "Boss_011", "OpenKeyShop", "key_another_world");
+			Host.Run("click", "BuyItemOverlay", "CostGems");
+			Game.Wait(1);
+			Assert.Contains("MoetifactGachaResultMenuView(Clone)/mfName: Key of Another World", Game.Screen());
+			Assert.Equal(1, AOMAssets.AnotherWorldKeyGIVG.GetBalance());
+			Assert.Equal(100, AOMStoreInventory.GetDiamondBalance());
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Alritix.AOM.Tests
+{
+	public class OfflineGoldRuleTests
+	{
+		static string SecondsAgo(double seconds)
+		{
+			return (UnitConverter.ConvertToTimestamp(DateTime.Now) - seconds).ToString();
+		}
+
+		[Fact]
+		public void OfflineGoldNeedsMoreThanTwentySecondsAwayAndStopsGrowingAfterSixHours()
+		{
+			Game.Start("s\titem.HE1.balance\t100\ns\tPLAYER_NAME\tAki\ns\t" + OfflineGoldManager.LAST_ACTIVE_TIME + "\t" + SecondsAgo(15) + "\n");
+			Game.Wait(1);
+			Assert.False(OfflineGoldManager.instance.CheckOfflineGold());
+			Assert.Equal(21580, Formulas.OfflineGoldDrop(6 * 3600, 1));
+			Assert.Equal(21580, Formulas.OfflineGoldDrop(9 * 3600, 1));
+			PlayerPrefs.SetString(OfflineGoldManager.LAST_ACTIVE_TIME, SecondsAgo(30));
+			Assert.True(OfflineGoldManager.instance.CheckOfflineGold());
+		}
+
+		[Fact]
+		public void LosingFocusSchedulesThreeHoursOfGoldAndTheTimeToFullRubCreditsAndRegainingItCancelsThem()
+		{
+			Game.Start("s\titem.HE1.balance\t100\ns\tPLAYER_NAME\tAki\ni\tPP_GALLERY_GIRL_TOUCH_CREDIT\t2\ns\tPP_GALLERY_GIRL_LAST_TOUCH\t" + SecondsAgo(19.5) + "\n");
+			Game.Wait(1);
+			TextWriter console = Console.Out;
+			StringWriter printed = new StringWriter();
+			Console.SetOut(printed);
+			try
+			{
+				EngineHost.Focus(false);
+				Assert.Contains("#1 in 10800 s", printed.ToString());
+				Assert.Contains("#2 in 10780 s", printed.ToString());
+				Assert.Equal(Formulas.OfflineGoldDrop(10800, 1), OfflineGoldManager.instance.predictOfflineGoldAmount);
+				EngineHost.Focus(true);
+				Assert.EndsWith("LocalNotification: none scheduled", printed.ToString().Trim());
+				Assert.Equal(0, PlayerPrefs.GetInt("CURRENT_MAX_RUB_QUOTA_NOTIFICATION_ID"));
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+		}
+	}
+}
