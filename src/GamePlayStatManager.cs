@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Alritix.AOM
@@ -45,7 +46,7 @@ namespace Alritix.AOM
 		{
 			foreach (StatType t in Enum.GetValues(typeof(StatType)))
 			{
-				stat[t] = double.Parse(PlayerPrefs.GetString(PP_STAT + t, "0"));
+				stat[t] = double.Parse(PlayerPrefs.GetString(PP_STAT + t, "0"), CultureInfo.InvariantCulture);
 			}
 
 			if (stat[StatType.FirstPlayTime] == 0)
@@ -204,7 +205,7 @@ namespace Alritix.AOM
 		{
 			double oldValue = stat[type];
 			stat[type] = value;
-			PlayerPrefs.SetString(PP_STAT + type, value.ToString("R"));
+			PlayerPrefs.SetString(PP_STAT + type, value.ToString("R", CultureInfo.InvariantCulture));
 
 			foreach (AchievementVG vg in AchievementAssets.Achievements)
 			{

@@ -20,14 +20,6 @@ namespace Alritix.AOM
 		}
 
 		/// <summary>
-		/// The hero the skill belongs to.
-		/// </summary>
-		public string HeroId
-		{
-			get { return heroId; }
-		}
-
-		/// <summary>
 		/// What the skill raises.
 		/// </summary>
 		public EffectType EffectType

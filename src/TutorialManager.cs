@@ -17,10 +17,7 @@ namespace Alritix.AOM
 		/// </summary>
 		public enum TutorialType
 		{
-			BOSSFIGHT = 5,
-			GALLERY = 7,
-			BOSSGALLERAY = 8,
-			RUB = 9
+			BOSSGALLERAY = 8
 		}
 
 		private static TutorialManager instance;

@@ -14,6 +14,8 @@ namespace Alritix.AOM
 	{
 		#region Fields
 
+		private const string PP_CURRENT_VERSION = "CURRENT_VERSION";
+
 		private static VersionCheckerManager instance;
 
 		#endregion
@@ -75,7 +77,7 @@ namespace Alritix.AOM
 			VersionPass = bool.Parse(answer["versionPass"]);
 			ReparationAvailable = bool.Parse(answer["reparationAvailable"]);
 
-			PlayerPrefs.SetString("CURRENT_VERSION", CurrentVersion);
+			PlayerPrefs.SetString(PP_CURRENT_VERSION, CurrentVersion);
 		}
 
 		#endregion

@@ -13,8 +13,6 @@ public static class LocalNotification
 	/// </summary>
 	public enum NotificationExecuteMode
 	{
-		Inexact,
-		Exact,
 		ExactAndAllowWhileIdle
 	}
 

@@ -8,12 +8,10 @@ namespace Soomla.Store
 	/// </summary>
 	public class MarketItem
 	{
-		public string ProductId { get; private set; }
 		public double Price { get; private set; }
 
-		public MarketItem(string productId, double price)
+		public MarketItem(double price)
 		{
-			this.ProductId = productId;
 			this.Price = price;
 		}
 

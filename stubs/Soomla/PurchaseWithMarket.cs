@@ -15,7 +15,7 @@ namespace Soomla.Store
 
 		public PurchaseWithMarket(string productId, double price)
 		{
-			this.MarketItem = new MarketItem(productId, price);
+			this.MarketItem = new MarketItem(price);
 		}
 
 		/// <summary>

@@ -9,22 +9,17 @@ namespace Soomla.Store
 	/// </summary>
 	public static class StoreInfo
 	{
-		public static List<VirtualCurrency> Currencies = new List<VirtualCurrency>();
-		public static List<VirtualGood> Goods = new List<VirtualGood>();
 		public static List<VirtualCurrencyPack> CurrencyPacks = new List<VirtualCurrencyPack>();
 
 		private static Dictionary<string, VirtualItem> itemsById = new Dictionary<string, VirtualItem>();
 
 		internal static void SetStoreAssets(IStoreAssets storeAssets)
 		{
-			Currencies = new List<VirtualCurrency>(storeAssets.GetCurrencies());
-			Goods = new List<VirtualGood>(storeAssets.GetGoods());
 			CurrencyPacks = new List<VirtualCurrencyPack>(storeAssets.GetCurrencyPacks());
 
 			itemsById = new Dictionary<string, VirtualItem>();
-			List<VirtualItem> items = new List<VirtualItem>();
-			items.AddRange(Currencies);
-			items.AddRange(Goods);
+			List<VirtualItem> items = new List<VirtualItem>(storeAssets.GetCurrencies());
+			items.AddRange(storeAssets.GetGoods());
 			items.AddRange(CurrencyPacks);
 			foreach (VirtualItem item in items)
 			{

@@ -5,14 +5,6 @@ using System.Linq;
 namespace UnityEngine.Analytics
 {
 	/// <summary>
-	/// Result of sending an event.
-	/// </summary>
-	public enum AnalyticsResult
-	{
-		Ok = 0
-	}
-
-	/// <summary>
 	/// Game analytics: prints each event.
 	/// </summary>
 	public static class Analytics
@@ -20,19 +12,17 @@ namespace UnityEngine.Analytics
 		/// <summary>
 		/// Prints "Analytics: name {key=value, ...}".
 		/// </summary>
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
-			Debug.Log("Analytics: " + customEventName + " {" + string.Join(", ", (eventData ?? new Dictionary<string, object>()).Select(kv => kv.Key + "=" + kv.Value)) + "}");
-			return AnalyticsResult.Ok;
+			Debug.Log("Analytics: " + customEventName + " {" + string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value)) + "}");
 		}
 
 		/// <summary>
 		/// Prints "Analytics: transaction productId amount currency".
 		/// </summary>
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency)
+		public static void Transaction(string productId, decimal amount, string currency)
 		{
 			Debug.Log("Analytics: transaction " + productId + " " + amount + " " + currency);
-			return AnalyticsResult.Ok;
 		}
 	}
 }

@@ -35,16 +35,14 @@ namespace UnityEngine
 		private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<Invocation> invokes = new List<Invocation>();
-		private static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-		private static readonly List<KeyValuePair<string, AsyncOperation>> sceneLoads = new List<KeyValuePair<string, AsyncOperation>>();
+		private static readonly List<Object> destroys = new List<Object>();
+		private static readonly List<string> sceneLoads = new List<string>();
 		private static readonly Stack<List<GameObject>> batches = new Stack<List<GameObject>>();
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int assetDepth;
 
 		internal static double time;
-		internal static double realtime;
 		internal static float deltaTime;
-		internal static float unscaledDeltaTime;
 		internal static int frameCount;
 		private static string prefsFile;
 
@@ -113,11 +111,6 @@ namespace UnityEngine
 			Random.rng = new System.Random(seed);
 		}
 
-		/// <summary>
-		/// True once Application.Quit or Quit was called.
-		/// </summary>
-		public static bool QuitRequested { get; private set; }
-
 		#endregion Registries
 
 		#region Player loop
@@ -140,15 +133,12 @@ namespace UnityEngine
 					DestroyNow(go);
 				}
 			}
-			Application.loadedLevelName = name;
 			RunBatch(build);
 		}
 
-		internal static AsyncOperation LoadSceneAsync(string name)
+		internal static void LoadSceneAsync(string name)
 		{
-			AsyncOperation op = new AsyncOperation();
-			sceneLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
-			return op;
+			sceneLoads.Add(name);
 		}
 
 		/// <summary>
@@ -158,10 +148,8 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * Time.timeScale;
 			time += deltaTime;
-			realtime += dt;
 			Input.BeginFrame();
 			foreach (MonoBehaviour b in behaviours.ToArray())
 			{
@@ -176,11 +164,10 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines();
 			Each("LateUpdate");
-			foreach (KeyValuePair<string, AsyncOperation> load in sceneLoads.ToArray())
+			foreach (string load in sceneLoads.ToArray())
 			{
 				sceneLoads.Remove(load);
-				LoadScene(load.Key);
-				load.Value.isDone = true;
+				LoadScene(load);
 			}
 			RunDestroys();
 			Input.EndFrame();
@@ -252,7 +239,6 @@ namespace UnityEngine
 		{
 			Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
-			QuitRequested = true;
 		}
 
 		private static void Broadcast(string message, object arg)
@@ -290,14 +276,12 @@ namespace UnityEngine
 			AssetBundle.open.Clear();
 			assetDepth = 0;
 			PlayerPrefs.DeleteAll();
-			time = realtime = 0;
-			deltaTime = unscaledDeltaTime = 0f;
+			time = 0;
+			deltaTime = 0f;
 			frameCount = 0;
 			Time.timeScale = 1f;
 			Input.Clear();
-			Application.loadedLevelName = string.Empty;
 			Application.systemLanguage = SystemLanguage.English;
-			QuitRequested = false;
 		}
 
 		/// <summary>
@@ -436,24 +420,21 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void ScheduleDestroy(Object obj, float t)
+		internal static void ScheduleDestroy(Object obj)
 		{
 			if (!Object.IsNull(obj))
 			{
-				destroys.Add(new KeyValuePair<Object, double>(obj, time + t));
+				destroys.Add(obj);
 			}
 		}
 
 		private static void RunDestroys()
 		{
-			for (int i = 0; i < destroys.Count; i++)
+			while (destroys.Count > 0)
 			{
-				if (destroys[i].Value <= time + 1e-6)
-				{
-					Object obj = destroys[i].Key;
-					destroys.RemoveAt(i--);
-					DestroyNow(obj);
-				}
+				Object obj = destroys[0];
+				destroys.RemoveAt(0);
+				DestroyNow(obj);
 			}
 		}
 
@@ -630,15 +611,7 @@ namespace UnityEngine
 			{
 				return time + 1e-6 >= co.resumeAt;
 			}
-			if (co.wait is Coroutine)
-			{
-				return ((Coroutine)co.wait).done;
-			}
-			if (co.wait is AsyncOperation)
-			{
-				return ((AsyncOperation)co.wait).isDone;
-			}
-			return !(co.wait is WWW) || ((WWW)co.wait).isDone;
+			return !(co.wait is Coroutine) || ((Coroutine)co.wait).done;
 		}
 
 		private static void Step(Coroutine co)

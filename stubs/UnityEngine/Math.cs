@@ -28,9 +28,6 @@ namespace UnityEngine
 			get { return new Vector2(0f, 0f); }
 		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -57,10 +54,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y) : this(x, y, 0f)
-		{
-		}
-
 		/// <summary>
 		/// (0, 0, 0).
 		/// </summary>
@@ -83,14 +76,6 @@ namespace UnityEngine
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
-		}
-
-		/// <summary>
-		/// Distance between two points.
-		/// </summary>
-		public static float Distance(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude;
 		}
 
 		/// <summary>
@@ -175,13 +160,6 @@ namespace UnityEngine
 		{
 			get { return new Color(1f, 1f, 1f, 1f); }
 		}
-
-		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
-
-		public override bool Equals(object other) { return other is Color && this == (Color)other; }
-		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	/// <summary>
@@ -201,8 +179,6 @@ namespace UnityEngine
 			this.b = b;
 			this.a = a;
 		}
-
-		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 
 	/// <summary>
@@ -222,8 +198,6 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
 	#endregion Colors and rects
@@ -238,11 +212,9 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
@@ -255,11 +227,6 @@ namespace UnityEngine
 		/// Clamps value to [0, 1].
 		/// </summary>
 		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
-
-		/// <summary>
-		/// Clamps value to [min, max].
-		/// </summary>
-		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 	}
 
 	/// <summary>

@@ -43,20 +43,12 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Runs routine up to its first yield now and resumes it each frame as its yields allow
-		/// (null: next frame; WaitForSeconds: scaled time; a Coroutine, IEnumerator, WWW or AsyncOperation: when done).
+		/// (WaitForSeconds: scaled time; a Coroutine or IEnumerator: when done; anything else: next frame).
 		/// Null, with an error, when the object is inactive.
 		/// </summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return EngineHost.StartCoroutine(this, routine);
-		}
-
-		/// <summary>
-		/// Stops every coroutine this behaviour runs.
-		/// </summary>
-		public void StopAllCoroutines()
-		{
-			EngineHost.StopCoroutines(this);
 		}
 
 		#endregion Coroutines
@@ -91,16 +83,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Base of what a coroutine may yield.
-	/// </summary>
-	public class YieldInstruction
-	{
-	}
-
-	/// <summary>
 	/// Resumes the coroutine once this many seconds of scaled time have passed.
 	/// </summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 
@@ -113,7 +98,7 @@ namespace UnityEngine
 	/// <summary>
 	/// A running coroutine; yield it to wait for its end.
 	/// </summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
@@ -121,16 +106,5 @@ namespace UnityEngine
 		internal object wait;
 		internal double resumeAt;
 		internal int resumeFrame;
-	}
-
-	/// <summary>
-	/// A background operation (a scene load); yield it to wait for it.
-	/// </summary>
-	public class AsyncOperation : YieldInstruction
-	{
-		/// <summary>
-		/// Whether it has finished.
-		/// </summary>
-		public bool isDone { get; internal set; }
 	}
 }

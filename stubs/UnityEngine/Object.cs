@@ -65,11 +65,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys obj at the end of the frame, or t seconds later (OnDisable, OnDestroy, then equal to null).
+		/// Destroys obj at the end of the frame (OnDisable, OnDestroy, then equal to null).
 		/// </summary>
-		public static void Destroy(Object obj, float t = 0f)
+		public static void Destroy(Object obj)
 		{
-			EngineHost.ScheduleDestroy(obj, t);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		/// <summary>
@@ -219,20 +219,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The first component of the type on this object or its children (depth first; inactive ones only when asked).
+		/// The first component of the type on this active object or its active children, depth first.
 		/// </summary>
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			return InChildren(type, includeInactive).FirstOrDefault();
+			return (T)(object)InChildren(typeof(T), false).FirstOrDefault();
 		}
 
 		/// <summary>
-		/// All components of the type on this object and its children, depth first.
+		/// All components of the type on this object and its children, depth first (inactive ones only when asked).
 		/// </summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -273,7 +268,7 @@ namespace UnityEngine
 			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
 			foreach (GameObject go in EngineHost.AllObjects())
 			{
-				Transform t = parts.Length == 1 ? go.tr : (go.tr.parent == null && go.name == parts[0] ? go.tr.Find(parts[1]) : null);
+				Transform t = parts.Length == 1 ? go.tr : (go.tr.parent == null && go.name == parts[0] ? go.tr.FindChild(parts[1]) : null);
 				if (t != null && t.go.name == name.Split('/').Last() && t.go.activeInHierarchy)
 				{
 					return t.go;
@@ -311,12 +306,9 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return go.GetComponentInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 	}
 
 	#endregion Component
@@ -364,12 +356,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The parent (setting it keeps the world position).
+		/// The parent.
 		/// </summary>
 		public Transform parent
 		{
 			get { return parentTr; }
-			set { SetParent(value, true); }
 		}
 
 		/// <summary>
@@ -389,11 +380,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Moves the object under parent (null: a root), keeping its world position and scale unless told not to.
+		/// Moves the object under parent, keeping its local position and scale (the game never asks to keep the
+		/// world ones).
 		/// </summary>
-		public void SetParent(Transform parent, bool worldPositionStays = true)
+		public void SetParent(Transform parent, bool worldPositionStays)
 		{
-			Vector3 world = position, scale = lossyScale;
 			if (parentTr != null)
 			{
 				parentTr.children.Remove(this);
@@ -403,18 +394,13 @@ namespace UnityEngine
 			{
 				parent.children.Add(this);
 			}
-			if (worldPositionStays)
-			{
-				position = world;
-				localScale = parent == null ? scale : Divide(scale, parent.lossyScale);
-			}
 			EngineHost.Changed(go);
 		}
 
 		/// <summary>
 		/// The child of that name, or the descendant at that path ("a/b").
 		/// </summary>
-		public Transform Find(string name)
+		public Transform FindChild(string name)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
@@ -426,14 +412,6 @@ namespace UnityEngine
 				}
 			}
 			return t;
-		}
-
-		/// <summary>
-		/// Same as Find.
-		/// </summary>
-		public Transform FindChild(string name)
-		{
-			return Find(name);
 		}
 
 		/// <summary>
@@ -481,7 +459,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The Transform of a UI element: anchored position (its local x, y) and size.
+	/// The Transform of a UI element: its size.
 	/// </summary>
 	public sealed class RectTransform : Transform
 	{
@@ -492,23 +470,6 @@ namespace UnityEngine
 
 		internal RectTransform()
 		{
-		}
-
-		/// <summary>
-		/// Position relative to the anchors (the local position's x and y).
-		/// </summary>
-		public Vector2 anchoredPosition
-		{
-			get { return localPosition; }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-
-		/// <summary>
-		/// The rectangle around the pivot (the centre).
-		/// </summary>
-		public Rect rect
-		{
-			get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); }
 		}
 	}
 

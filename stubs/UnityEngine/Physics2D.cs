@@ -47,15 +47,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A 2D collider: a shape around its object's position plus offset, scaled by the object's lossy scale.
+	/// A 2D collider: a shape around its object's position, scaled by the object's lossy scale.
 	/// </summary>
 	public abstract class Collider2D : Behaviour
 	{
-		/// <summary>
-		/// Centre of the shape relative to the object.
-		/// </summary>
-		public Vector2 offset;
-
 		/// <summary>
 		/// Whether the world point lies in the shape.
 		/// </summary>
@@ -63,7 +58,7 @@ namespace UnityEngine
 		{
 			Vector3 s = transform.lossyScale, p = transform.position;
 			float sx = s.x == 0 ? 0 : 1 / s.x, sy = s.y == 0 ? 0 : 1 / s.y;
-			return s.x != 0 && s.y != 0 && Holds(new Vector2((point.x - p.x) * sx - offset.x, (point.y - p.y) * sy - offset.y));
+			return s.x != 0 && s.y != 0 && Holds(new Vector2((point.x - p.x) * sx, (point.y - p.y) * sy));
 		}
 
 		internal abstract bool Holds(Vector2 local);
@@ -116,9 +111,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	/// <summary>
@@ -135,23 +127,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The first collider holding the point, or null.
-		/// </summary>
-		public static Collider2D OverlapPoint(Vector2 point)
-		{
-			return OverlapPointAll(point).FirstOrDefault();
-		}
-
-		/// <summary>
 		/// A ray from origin: it hits, at distance 0, a collider that holds the origin (the game casts zero-length
 		/// rays to pick what is under a point).
 		/// </summary>
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
-			RaycastHit2D hit = new RaycastHit2D();
-			hit.collider = OverlapPoint(origin);
-			hit.point = origin;
-			return hit;
+			return new RaycastHit2D { collider = OverlapPointAll(origin).FirstOrDefault() };
 		}
 	}
 }

@@ -33,22 +33,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Seconds of this frame, whatever the time scale.
-		/// </summary>
-		public static float unscaledDeltaTime
-		{
-			get { return EngineHost.unscaledDeltaTime; }
-		}
-
-		/// <summary>
-		/// Seconds since the start, whatever the time scale.
-		/// </summary>
-		public static float realtimeSinceStartup
-		{
-			get { return (float)EngineHost.realtime; }
-		}
-
-		/// <summary>
 		/// How fast game time runs (0 stops deltaTime and WaitForSeconds).
 		/// </summary>
 		public static float timeScale = 1f;
@@ -210,17 +194,6 @@ namespace UnityEngine
 			values[key] = value;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			values[key] = value;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;
@@ -259,8 +232,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in values)
 			{
-				string value = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString();
-				sb.Append(kv.Value is int ? "i" : (kv.Value is float ? "f" : "s")).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
+				sb.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value.ToString())).Append('\n');
 			}
 			File.WriteAllText(EngineHost.PrefsFile, sb.ToString());
 		}
@@ -276,7 +248,7 @@ namespace UnityEngine
 			{
 				string[] parts = line.Split('\t');
 				string key = Unescape(parts[1]), value = Unescape(parts[2]);
-				values[key] = parts[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (parts[0] == "f" ? (object)float.Parse(value, CultureInfo.InvariantCulture) : value);
+				values[key] = parts[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
 			}
 		}
 
@@ -311,28 +283,7 @@ namespace UnityEngine
 	/// </summary>
 	public class TextAsset : Object
 	{
-		private readonly byte[] data;
-
-		public TextAsset(byte[] data)
-		{
-			this.data = data;
-		}
-
-		/// <summary>
-		/// The content as UTF-8 text.
-		/// </summary>
-		public string text
-		{
-			get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); }
-		}
-
-		/// <summary>
-		/// The raw content.
-		/// </summary>
-		public byte[] bytes
-		{
-			get { return data; }
-		}
+		public string text { get; internal set; }
 	}
 
 	/// <summary>
@@ -375,7 +326,7 @@ namespace UnityEngine
 				}
 				else if (File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt")))
 				{
-					found = EngineHost.loaded[path] = new TextAsset(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt"))) { name = Path.GetFileName(path) };
+					found = EngineHost.loaded[path] = new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt")) };
 				}
 				else if (type == typeof(Sprite))
 				{
@@ -397,13 +348,12 @@ namespace UnityEngine
 		/// <summary>
 		/// Forgets the loaded prefab templates and text files (they are read again when next loaded).
 		/// </summary>
-		public static AsyncOperation UnloadUnusedAssets()
+		public static void UnloadUnusedAssets()
 		{
 			foreach (string key in EngineHost.loaded.Where(kv => !(kv.Value is Sprite)).Select(kv => kv.Key).ToList())
 			{
 				EngineHost.loaded.Remove(key);
 			}
-			return new AsyncOperation { isDone = true };
 		}
 	}
 
@@ -441,11 +391,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class Application
 	{
-		/// <summary>
-		/// Name of the last loaded scene.
-		/// </summary>
-		public static string loadedLevelName { get; internal set; } = string.Empty;
-
 		/// <summary>
 		/// The platform: an Android phone (touch input).
 		/// </summary>
@@ -486,11 +431,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// LoadLevel during the next frame; the operation is done once loaded.
+		/// LoadLevel after the updates of the running (or next) frame.
 		/// </summary>
-		public static AsyncOperation LoadLevelAsync(string levelName)
+		public static void LoadLevelAsync(string levelName)
 		{
-			return EngineHost.LoadSceneAsync(levelName);
+			EngineHost.LoadSceneAsync(levelName);
 		}
 
 		/// <summary>
@@ -502,7 +447,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// OnApplicationQuit to every behaviour, PlayerPrefs saved; EngineHost.QuitRequested tells the host.
+		/// OnApplicationQuit to every behaviour, PlayerPrefs saved.
 		/// </summary>
 		public static void Quit()
 		{
@@ -544,14 +489,11 @@ namespace UnityEngine
 	/// </summary>
 	public class WWW
 	{
-		private Texture2D tex;
-
 		/// <summary>
-		/// Reads the file the URL names.
+		/// Fetches the file the URL names.
 		/// </summary>
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url.StartsWith("file://") ? Uri.UnescapeDataString(url.Substring(7)) : url;
 			if (!path.Contains("://") && !File.Exists(path) && File.Exists(Path.Combine(AppContext.BaseDirectory, path)))
 			{
@@ -559,21 +501,13 @@ namespace UnityEngine
 			}
 			if (!path.Contains("://") && File.Exists(path))
 			{
-				bytes = File.ReadAllBytes(path);
+				texture = new Texture2D { name = url };
 			}
 			else
 			{
 				error = "no network: " + url;
 			}
-			isDone = true;
 		}
-
-		public string url { get; private set; }
-
-		/// <summary>
-		/// The content (empty after an error).
-		/// </summary>
-		public byte[] bytes { get; private set; } = new byte[0];
 
 		/// <summary>
 		/// Null, or what went wrong.
@@ -581,25 +515,9 @@ namespace UnityEngine
 		public string error { get; private set; }
 
 		/// <summary>
-		/// Whether it has finished.
+		/// The file as an image (null after an error).
 		/// </summary>
-		public bool isDone { get; private set; }
-
-		/// <summary>
-		/// The content as UTF-8 text.
-		/// </summary>
-		public string text
-		{
-			get { return Encoding.UTF8.GetString(bytes); }
-		}
-
-		/// <summary>
-		/// The content as an image (size read from a PNG header).
-		/// </summary>
-		public Texture2D texture
-		{
-			get { return tex ?? (tex = Texture2D.FromBytes(bytes, url)); }
-		}
+		public Texture2D texture { get; private set; }
 	}
 
 	/// <summary>

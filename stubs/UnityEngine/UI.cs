@@ -9,22 +9,12 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>
 	/// The listeners of an event.
 	/// </summary>
 	public abstract class UnityEventBase
 	{
 		internal List<Delegate> listeners = new List<Delegate>();
-
-		/// <summary>
-		/// Removes every listener.
-		/// </summary>
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
 
 		/// <summary>
 		/// A copy for a cloned object: listeners on objects of the clone are moved to their copies.
@@ -47,11 +37,6 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			listeners.Remove(call);
-		}
-
 		/// <summary>
 		/// Calls every listener in order.
 		/// </summary>
@@ -60,33 +45,6 @@ namespace UnityEngine.Events
 			foreach (UnityAction call in listeners.ToArray())
 			{
 				call();
-			}
-		}
-	}
-
-	/// <summary>
-	/// An event with one argument.
-	/// </summary>
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call)
-		{
-			listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			listeners.Remove(call);
-		}
-
-		/// <summary>
-		/// Calls every listener in order.
-		/// </summary>
-		public void Invoke(T0 arg0)
-		{
-			foreach (UnityAction<T0> call in listeners.ToArray())
-			{
-				call(arg0);
 			}
 		}
 	}
@@ -138,18 +96,7 @@ namespace UnityEngine.UI
 	/// </summary>
 	public class Image : Graphic
 	{
-		private float fill = 1f;
-
 		public Sprite sprite;
-
-		/// <summary>
-		/// How much is shown, 0 to 1.
-		/// </summary>
-		public float fillAmount
-		{
-			get { return fill; }
-			set { fill = Mathf.Clamp01(value); }
-		}
 	}
 
 	#endregion Graphics
@@ -163,7 +110,6 @@ namespace UnityEngine.UI
 	{
 		public Sprite highlightedSprite;
 		public Sprite pressedSprite;
-		public Sprite disabledSprite;
 	}
 
 	/// <summary>
@@ -172,17 +118,7 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
 		public SpriteState spriteState;
-
-		/// <summary>
-		/// The target graphic as an Image (else the Image on this object, as the editor wires it).
-		/// </summary>
-		public Image image
-		{
-			get { return targetGraphic as Image ?? GetComponent<Image>(); }
-			set { targetGraphic = value; }
-		}
 	}
 
 	/// <summary>
@@ -198,60 +134,25 @@ namespace UnityEngine.UI
 	}
 
 	/// <summary>
-	/// A slider; value stays within [minValue, maxValue] and a change invokes onValueChanged.
+	/// A slider; value stays within [0, 1].
 	/// </summary>
 	public class Slider : Selectable
 	{
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		private float current;
-
-		public float minValue = 0f;
-		public float maxValue = 1f;
-		public SliderEvent onValueChanged = new SliderEvent();
 
 		public float value
 		{
 			get { return current; }
-			set
-			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (v != current)
-				{
-					current = v;
-					onValueChanged.Invoke(v);
-				}
-			}
+			set { current = Mathf.Clamp01(value); }
 		}
 	}
 
 	/// <summary>
-	/// An on/off switch; a change invokes onValueChanged.
+	/// An on/off switch.
 	/// </summary>
 	public class Toggle : Selectable
 	{
-		public class ToggleEvent : UnityEvent<bool>
-		{
-		}
-
-		private bool on = true;
-
-		public ToggleEvent onValueChanged = new ToggleEvent();
-
-		public bool isOn
-		{
-			get { return on; }
-			set
-			{
-				if (on != value)
-				{
-					on = value;
-					onValueChanged.Invoke(value);
-				}
-			}
-		}
+		public bool isOn = true;
 	}
 
 	/// <summary>
@@ -267,17 +168,10 @@ namespace UnityEngine.UI
 	#region Layout
 
 	/// <summary>
-	/// Lays out children.
-	/// </summary>
-	public abstract class LayoutGroup : UIBehaviour
-	{
-	}
-
-	/// <summary>
 	/// Places the active children in a grid of cells, left to right and top down, as many per row as the
 	/// group's width holds (one row when it has no width).
 	/// </summary>
-	public class GridLayoutGroup : LayoutGroup
+	public class GridLayoutGroup : UIBehaviour
 	{
 		public Vector2 cellSize = new Vector2(100f, 100f);
 		public Vector2 spacing;
