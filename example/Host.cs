@@ -240,7 +240,8 @@ namespace Alritix.AOM.Example
 				{
 					object v = f.GetValue(null);
 					IEnumerable<object> all = v is System.Collections.IEnumerable && !(v is string) ? ((System.Collections.IEnumerable)v).Cast<object>() : new[] { v };
-					object found = all.FirstOrDefault(x => x is Soomla.Store.VirtualItem && ((Soomla.Store.VirtualItem)x).ItemId == id);
+					// Goods sold for money are left out: only billing gives them.
+					object found = all.FirstOrDefault(x => x is Soomla.Store.VirtualItem && ((Soomla.Store.VirtualItem)x).ItemId == id && !(x is Soomla.Store.PurchasableVirtualItem && ((Soomla.Store.PurchasableVirtualItem)x).PurchaseType is Soomla.Store.PurchaseWithMarket));
 					if (found != null)
 					{
 						return found;
