@@ -73,5 +73,24 @@ namespace Alritix.AOM.Tests
 		{
 			return string.Join("\n", EngineHost.ScreenTexts());
 		}
+
+		/// <summary>
+		/// What the game and its stand-ins print while play runs (shares, notifications, leaderboards).
+		/// </summary>
+		public static string Printed(Action play)
+		{
+			TextWriter console = Console.Out;
+			StringWriter printed = new StringWriter();
+			Console.SetOut(printed);
+			try
+			{
+				play();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			return printed.ToString();
+		}
 	}
 }

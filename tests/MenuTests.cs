@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Alritix.AOM.Example;
 using Xunit;
 
@@ -26,19 +25,12 @@ namespace Alritix.AOM.Tests
 			Assert.Contains("soundButton/label: OFF", screen);
 			Assert.Matches(@"ReferralMenuView\(Clone\)/user_id: \w+(.|\n)*AchievementMenuView\(Clone\)/title(.|\n)*FacebookInvitationMenuView\(Clone\)/title", screen);
 
-			TextWriter console = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);
-			try
+			string log = Game.Printed(() =>
 			{
 				Host.Run("click", "shareButton");
 				Host.Run("click", "leaderBoardButton");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.Matches(@"NativeShare: (.|\n)*USER_ID=\w+(.|\n)*leaderboard shown: Mika", log.ToString());
+			});
+			Assert.Matches(@"NativeShare: (.|\n)*USER_ID=\w+(.|\n)*leaderboard shown: Mika", log);
 		}
 	}
 }

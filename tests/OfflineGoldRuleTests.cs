@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,23 +28,12 @@ namespace Alritix.AOM.Tests
 		{
 			Game.Start("s\titem.HE1.balance\t100\ns\tPLAYER_NAME\tAki\ni\tPP_GALLERY_GIRL_TOUCH_CREDIT\t2\ns\tPP_GALLERY_GIRL_LAST_TOUCH\t" + SecondsAgo(19.5) + "\n");
 			Game.Wait(1);
-			TextWriter console = Console.Out;
-			StringWriter printed = new StringWriter();
-			Console.SetOut(printed);
-			try
-			{
-				EngineHost.Focus(false);
-				Assert.Contains("#1 in 10800 s", printed.ToString());
-				Assert.Contains("#2 in 10780 s", printed.ToString());
-				Assert.Equal(Formulas.OfflineGoldDrop(10800, 1), OfflineGoldManager.instance.predictOfflineGoldAmount);
-				EngineHost.Focus(true);
-				Assert.EndsWith("LocalNotification: none scheduled", printed.ToString().Trim());
-				Assert.Equal(0, PlayerPrefs.GetInt("CURRENT_MAX_RUB_QUOTA_NOTIFICATION_ID"));
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
+			string printed = Game.Printed(() => EngineHost.Focus(false));
+			Assert.Contains("#1 in 10800 s", printed);
+			Assert.Contains("#2 in 10780 s", printed);
+			Assert.Equal(Formulas.OfflineGoldDrop(10800, 1), OfflineGoldManager.instance.predictOfflineGoldAmount);
+			Assert.EndsWith("LocalNotification: none scheduled", Game.Printed(() => EngineHost.Focus(true)).Trim());
+			Assert.Equal(0, PlayerPrefs.GetInt("CURRENT_MAX_RUB_QUOTA_NOTIFICATION_ID"));
 		}
 	}
 }

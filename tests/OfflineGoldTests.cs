@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Alritix.AOM.Example;
 using Xunit;
 
@@ -19,19 +18,12 @@ namespace Alritix.AOM.Tests
 			double gold = AOMStoreInventory.GetGoldBalance();
 			Assert.True(gold - before > 10000, "offline gold " + (gold - before));
 
-			TextWriter console = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);
-			try
+			string log = Game.Printed(() =>
 			{
 				Host.Run("focus", "off");
 				Host.Run("focus", "on");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.Matches(@"LocalNotification: #1 in 10800 s .*collected [\d.]+K gold(.|\n)*LocalNotification: none scheduled", log.ToString());
+			});
+			Assert.Matches(@"LocalNotification: #1 in 10800 s .*collected [\d.]+K gold(.|\n)*LocalNotification: none scheduled", log);
 
 			Game.Restart();
 			Assert.True(AOMStoreInventory.GetGoldBalance() >= gold);
