@@ -14,7 +14,7 @@ namespace Alritix.AOM.Example
 	/// </summary>
 	public static class Host
 	{
-		const float Step = 0.05f;
+		public const float Step = 0.05f;
 
 		public static int Main(string[] args)
 		{
@@ -31,12 +31,7 @@ namespace Alritix.AOM.Example
 					EngineHost.Seed(int.Parse(args[++i]));
 				}
 			}
-			Scenes.Register();
-			EngineHost.LoadScene("LoadingScene");
-			for (int f = 0; f < 1200 && GameManager.instance == null; f++)
-			{
-				EngineHost.Frame(Step);
-			}
+			Start();
 			Console.WriteLine("> MainScene " + (GameManager.instance != null ? "up" : "not up"));
 			string line;
 			while ((line = Console.ReadLine()) != null)
@@ -62,6 +57,19 @@ namespace Alritix.AOM.Example
 			}
 			EngineHost.Quit();
 			return 0;
+		}
+
+		/// <summary>
+		/// Starts the game as the player does: the loading scene, then frames until the battle is up.
+		/// </summary>
+		public static void Start()
+		{
+			Scenes.Register();
+			EngineHost.LoadScene("LoadingScene");
+			for (int f = 0; f < 1200 && GameManager.instance == null; f++)
+			{
+				EngineHost.Frame(Step);
+			}
 		}
 
 		/// <summary>
@@ -152,27 +160,22 @@ namespace Alritix.AOM.Example
 		static void Click(string name, string method, string arg)
 		{
 			GameObject go = Find(name);
-			if (go != null && method == null)
-			{
-				UnityEngine.UI.Toggle tg = go.GetComponent<UnityEngine.UI.Toggle>();
-				if (tg != null)
-				{
-					tg.isOn = !tg.isOn;
-				}
-				UnityEngine.UI.Button b = go.GetComponent<UnityEngine.UI.Button>();
-				if (b != null)
-				{
-					b.onClick.Invoke();
-				}
-				EngineHost.Frame(Step);
-				return;
-			}
 			if (go != null)
 			{
 				UnityEngine.UI.Toggle tg = go.GetComponent<UnityEngine.UI.Toggle>();
 				if (tg != null)
 				{
 					tg.isOn = !tg.isOn;
+				}
+				if (method == null)
+				{
+					UnityEngine.UI.Button b = go.GetComponent<UnityEngine.UI.Button>();
+					if (b != null)
+					{
+						b.onClick.Invoke();
+					}
+					EngineHost.Frame(Step);
+					return;
 				}
 				for (Transform t = go.transform; t != null; t = t.parent)
 				{

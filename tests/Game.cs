@@ -12,12 +12,10 @@ using Xunit;
 namespace Alritix.AOM.Tests
 {
 	/// <summary>
-	/// Starts the game as the host does, on a fresh prefs file: the loading scene, then frames until the battle is up.
+	/// Starts the game as the host does (Host.Start), on a fresh prefs file.
 	/// </summary>
 	public static class Game
 	{
-		public const float Step = 0.05f;
-
 		/// <summary>
 		/// A new game; prefs are `i|f|s TAB key TAB value` lines, as the host's prefs file holds them.
 		/// </summary>
@@ -56,17 +54,12 @@ namespace Alritix.AOM.Tests
 			EngineHost.PrefsFile = file;
 			// Gold is read back from the store's storage once a process, at start.
 			typeof(AOMStoreInventory).GetField("gold", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, double.Parse(Soomla.KeyValueStorage.GetValue("aom.gold.balance") ?? "0", System.Globalization.CultureInfo.InvariantCulture));
-			Scenes.Register();
-			EngineHost.LoadScene("LoadingScene");
-			for (int f = 0; f < 1200 && GameManager.instance == null; f++)
-			{
-				EngineHost.Frame(Step);
-			}
+			Host.Start();
 		}
 
 		public static void Wait(float seconds)
 		{
-			EngineHost.Run(seconds, Step);
+			EngineHost.Run(seconds, Host.Step);
 		}
 
 		public static string Screen()

@@ -1,5 +1,6 @@
 using Soomla.Store;
 using UnityEngine;
+using Alritix.AOM.Example;
 using Xunit;
 
 namespace Alritix.AOM.Tests
@@ -56,7 +57,7 @@ namespace Alritix.AOM.Tests
 		{
 			Start();
 			Object.Destroy(InAppPurchaseManager.instance.gameObject);
-			Game.Wait(Game.Step);
+			Game.Wait(Host.Step);
 			new GameObject("InAppPurchaseManager").AddComponent<InAppPurchaseManager>();
 			SoomlaStore.BillingAnswersPaid = true;
 			try

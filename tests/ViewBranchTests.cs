@@ -17,7 +17,7 @@ namespace Alritix.AOM.Tests
 		{
 			T v = ((GameObject)Object.Instantiate(Resources.Load("UI/Prefab/Overlay/" + view))).GetComponent<T>();
 			v.InitView(null, false);
-			Game.Wait(Game.Step);
+			Game.Wait(Host.Step);
 			return v;
 		}
 
@@ -35,7 +35,7 @@ namespace Alritix.AOM.Tests
 			board = Open<NoticeBoardViewController>("NoticeMenuView");
 			Assert.Equal((false, true), (board.page[0].activeSelf, board.page[1].activeSelf));
 			board.ChangeContent();
-			Game.Wait(Game.Step);
+			Game.Wait(Host.Step);
 			Assert.False(board);
 			PlayerPrefs.SetInt("DONT_SHOW_NOTICE_2", 1);
 			board = Open<NoticeBoardViewController>("NoticeMenuView");
@@ -50,7 +50,7 @@ namespace Alritix.AOM.Tests
 			Assert.Equal((false, true, false), (promo.btns[0].activeSelf, promo.btns[1].activeSelf, promo.btns[2].activeSelf));
 			Assert.True(GameManager.instance.showingPromotionBoard);
 			promo.PressPromotion();
-			Game.Wait(Game.Step);
+			Game.Wait(Host.Step);
 			Assert.Equal((25, 1, 1, 1), (AOMStoreInventory.GetDiamondBalance(), PlayerPrefs.GetInt("FACEBOOK_LIKED"), PlayerPrefs.GetInt("DONT_SHOW_FACEBOOK_LIKED"), PlayerPrefs.GetInt("DONT_SHOW_RATE_OUR_GAME")));
 			Assert.False(GameManager.instance.showingPromotionBoard);
 			PlayerPrefs.SetInt("DONT_SHOW_FACEBOOK_LIKED", 0);
@@ -70,13 +70,13 @@ namespace Alritix.AOM.Tests
 			FieldGuideManager.Instance.OpenShopOverlay(AOMAssets.AnotherWorldKeyGIVG.ItemId);
 			BuyItemOverlayController overlay = EngineHost.AllObjects().Select(o => o.GetComponent<BuyItemOverlayController>()).First(c => c != null);
 			overlay.CostGems();
-			Game.Wait(Game.Step);
+			Game.Wait(Host.Step);
 			Assert.Equal((0, 499), (AOMAssets.AnotherWorldKeyGIVG.GetBalance(), AOMStoreInventory.GetDiamondBalance()));
 			Assert.Contains("ShopMenu(Clone)", Game.Screen());
 			Assert.True(overlay);
 			AOMStoreInventory.GiveDiamond(1);
 			overlay.CostGems();
-			Game.Wait(Game.Step);
+			Game.Wait(Host.Step);
 			Assert.Equal((1, 0), (AOMAssets.AnotherWorldKeyGIVG.GetBalance(), AOMStoreInventory.GetDiamondBalance()));
 			Assert.False(overlay);
 		}
