@@ -3,7 +3,8 @@ using Soomla.Store;
 namespace Alritix.AOM
 {
 	/// <summary>
-	/// An achievement on one stat: its balance counts the goals reached.
+	/// An achievement on one stat: its balance is the index of its next goal. Only the cloud save
+	/// sets it; nothing in play raises it.
 	/// </summary>
 	public class AchievementVG : VirtualItem
 	{

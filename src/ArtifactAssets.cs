@@ -42,7 +42,7 @@ namespace Alritix.AOM
 		public static readonly ArtifactVG Artifact017 = new ArtifactVG("AR017", 10, 0.1, 0.2, 1.0, 1.5);
 		/// <summary>Treasure chest chance up.</summary>
 		public static readonly ArtifactVG Artifact018 = new ArtifactVG("AR018", 10, 0.05, 0.2, 1.0, 1.5);
-		/// <summary>Offline gold up.</summary>
+		/// <summary>All gold up: every drop, offline gold included.</summary>
 		public static readonly ArtifactVG Artifact020 = new ArtifactVG("AR020", 10, 0.1, 0.2, 1.0, 1.5);
 		/// <summary>Prestige relics up.</summary>
 		public static readonly ArtifactVG Artifact022 = new ArtifactVG("AR022", 10, 0.05, 0.3, 1.5, 1.7);

@@ -3,8 +3,9 @@ using Soomla.Store;
 namespace Alritix.AOM
 {
 	/// <summary>
-	/// A hero; its level is its balance (0: not summoned). A raised level raises OnHeroLevelUp,
-	/// and any change OnGoldPriceUpdated (the heroes are drawn again), unless notify is false.
+	/// A hero; its level is its balance (0: not summoned). A level set above 0, raised or lowered,
+	/// raises OnHeroLevelUp, and any change OnGoldPriceUpdated (the heroes are drawn again),
+	/// unless notify is false.
 	/// </summary>
 	public class CharacterLevelVG : VirtualItem
 	{

@@ -314,8 +314,9 @@ namespace Alritix.AOM
 				this.AddNewEnemyToList(EnemyType.MiniBoss, 11);
 				this.AddNewEnemyToList(EnemyType.MiniBoss, 12);
 				this.AddNewEnemyToList(EnemyType.MiniBoss, 13);
-				// Each area key except the summer one raises the stage cap by 100.
-				EnemyCore.Instance.IncreaseMaxStage(EnemyCore.Instance.MaxStage + 100);
+				// Each owned area key except the summer one raises the stage cap by 100, once however
+				// often the scene loads.
+				EnemyCore.Instance.IncreaseMaxStage(this.AreaKeyMaxStage());
 			}
 			if (string.Equals(keyID, AOMAssets.SchoolKeyGIVG.ItemId))
 			{
@@ -324,14 +325,14 @@ namespace Alritix.AOM
 				this.AddNewEnemyToList(EnemyType.BigBoss, 16);
 				this.AddNewEnemyToList(EnemyType.BigBoss, 17);
 				this.AddNewEnemyToList(EnemyType.BigBoss, 18);
-				EnemyCore.Instance.IncreaseMaxStage(EnemyCore.Instance.MaxStage + 100);
+				EnemyCore.Instance.IncreaseMaxStage(this.AreaKeyMaxStage());
 			}
 			if (string.Equals(keyID, AOMAssets.ForestKeyGIVG.ItemId))
 			{
 				this.AddNewEnemyToList(EnemyType.BigBoss, 19);
 				this.AddNewEnemyToList(EnemyType.BigBoss, 20);
 				this.AddNewEnemyToList(EnemyType.BigBoss, 21);
-				EnemyCore.Instance.IncreaseMaxStage(EnemyCore.Instance.MaxStage + 100);
+				EnemyCore.Instance.IncreaseMaxStage(this.AreaKeyMaxStage());
 			}
 			if (string.Equals(keyID, AOMAssets.SummerKeyGIVG.ItemId))
 			{
@@ -340,6 +341,23 @@ namespace Alritix.AOM
 				this.AddNewEnemyToList(EnemyType.BigBoss, 24);
 			}
 			EventManager.QuickReloadTebleRow();
+		}
+
+		/// <summary>
+		/// The stage cap for the keys owned: 2000, and 100 more for each area key (the summer key
+		/// raises none).
+		/// </summary>
+		private int AreaKeyMaxStage()
+		{
+			int maxStage = 2000;
+			foreach (GameItemVG key in new GameItemVG[] { AOMAssets.AnotherWorldKeyGIVG, AOMAssets.SchoolKeyGIVG, AOMAssets.ForestKeyGIVG })
+			{
+				if (key.GetBalance() > 0)
+				{
+					maxStage += 100;
+				}
+			}
+			return maxStage;
 		}
 
 		private void AddNewEnemyToList(EnemyType type, int id)

@@ -554,6 +554,8 @@ namespace Alritix.AOM
 			}
 			
 			RefreshGoldText();
+			UpdateDiamondBalanceLabel();
+			UpdateRelicBalanceLabel();
 			
 			if(VersionCheckerManager.Instance.VersionPass && GalleryCore.Instance.OwnedGirls())
 			{
@@ -1387,7 +1389,8 @@ namespace Alritix.AOM
 		public void ResetGame()
 		{
 			// This wipes all PlayerPrefs and the Soomla key-value store before zeroing gold and
-			// restarting the game.
+			// restarting the game: the battle scene loads afresh, and its start recalculates every
+			// core from the wiped store.
 			PlayerPrefs.DeleteAll();
 			Soomla.KeyValueStorage.Purge();
 			
@@ -1395,7 +1398,10 @@ namespace Alritix.AOM
 			AOMStoreInventory.ResetGold(0);
 			
 			instance.GameOver();
-			instance.GameStart();
+			
+			// The settings menu that stopped the clock goes with the scene, so the clock runs again.
+			Time.timeScale = 1f;
+			Application.LoadLevelAsync("MainScene");
 			
 			EventManager.ChangeLanguage();
 		} 

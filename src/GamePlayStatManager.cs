@@ -181,8 +181,8 @@ namespace Alritix.AOM
 		#region Achievements
 
 		/// <summary>
-		/// At game start: every achievement whose next goal is already reached, and not yet
-		/// claimed, is announced again.
+		/// At game start: every achievement whose next goal the stat has already reached is
+		/// announced again.
 		/// </summary>
 		public void CheckPendingRewards()
 		{

@@ -65,10 +65,12 @@ namespace Alritix.AOM
 		}
 
 		/// <summary>
-		/// Starts the attacks of hero heroId ("HE1", "HE2"...), whose base cost is baseCost.
+		/// Starts the attacks of hero heroId ("HE1", "HE2"...), whose base cost is baseCost; a hero
+		/// summoned anew is alive (one still dead is laid down again by Die).
 		/// </summary>
 		public void StartAOMAttack(string heroId, double baseCost)
 		{
+			dead = false;
 			heroNumber = Int32.Parse(heroId.Replace("HE", string.Empty));
 			this.baseCost = baseCost;
 			attackTimer = 0;

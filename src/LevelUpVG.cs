@@ -3,8 +3,9 @@ using Soomla.Store;
 namespace Alritix.AOM
 {
 	/// <summary>
-	/// A good whose balance is a level, from its start level up to MaxLevel: the avatar level and
-	/// the active skills. A change raises OnLevelUpVGBalanceChange unless notify is false.
+	/// A good whose balance is a level, never below its start level: the avatar level and the
+	/// active skills. Nothing here clamps it to MaxLevel; AvatarCore, when it is made, cuts a
+	/// level above it back. A change raises OnLevelUpVGBalanceChange unless notify is false.
 	/// </summary>
 	public class LevelUpVG : VirtualItem
 	{

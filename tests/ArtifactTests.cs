@@ -31,5 +31,15 @@ namespace Alritix.AOM.Tests
 			Assert.Contains("relicBalance: 10", Game.Screen());
 			Assert.Equal(0.3f, Lit(id));
 		}
+
+		[Fact]
+		public void ThePiggyBankSaysItRaisesAllGold()
+		{
+			Game.Start("s\tPLAYER_NAME\tAki\ns\titem.AR020.balance\t1\n");
+			Game.Wait(3);
+			Host.Run("click", "MoetifactListMenuView", "InitView");
+			Host.Run("click", "AR020", "OpenArtifactMenu");
+			Assert.Contains("currentEffectValue: All gold +", Game.Screen());
+		}
 	}
 }

@@ -24,10 +24,18 @@ namespace Alritix.AOM.Tests
 
 			Host.Run("click", "settingButton");
 			Host.Run("click", "resetButton");
-			Host.Run("click", "closeButton");
 			Game.Wait(3);
-			Assert.Equal(0, AOMStoreInventory.GetDiamondBalance());
-			Assert.Contains("StoryIntroView(Clone)/title", Game.Screen());
+			screen = Game.Screen();
+			Assert.Contains("currentStageText: 1\n", screen);
+			Assert.Contains("currentWaveText: 0 / 10", screen);
+			Assert.Contains("enemyHPText: 29 HP", screen);
+			Assert.Contains("diamondBalance: 0", screen);
+			Assert.Contains("StoryIntroView(Clone)/title", screen);
+
+			// The next start, the cloud save kept, is a new game too.
+			Game.Restart();
+			Game.Wait(3);
+			Assert.Contains("currentStageText: 1\n", Game.Screen());
 		}
 	}
 }

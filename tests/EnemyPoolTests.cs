@@ -27,6 +27,8 @@ namespace Alritix.AOM.Tests
 			Game.Wait(1);
 			EnemyPool pool = GameManager.instance.enemyPool;
 			int bosses = pool.bosses.Count;
+			// Bought in play: billing gives the key, then unlocks it.
+			AOMAssets.AnotherWorldKeyGIVG.Give(1);
 			pool.KeyUnlock(AOMAssets.AnotherWorldKeyGIVG.ItemId);
 			pool.KeyUnlock(AOMAssets.SummerKeyGIVG.ItemId);
 			Assert.Equal((bosses + 6, 3, 2100), (pool.bosses.Count, pool.miniBosses.Count(m => m.miniBossId.CompareTo("MiniBoss_011") >= 0), EnemyCore.Instance.MaxStage));
@@ -36,7 +38,22 @@ namespace Alritix.AOM.Tests
 			Assert.Equal((MonsterGirlStatus.Killed, 1), (GalleryCore.Girl011.Status, GalleryCore.Girl011.ReachedBreakLevel));
 			Assert.NotEqual(MonsterGirlStatus.Killed, GalleryCore.Girl013.Status);
 			pool.KeyUnlock(AOMAssets.AnotherWorldKeyGIVG.ItemId);
-			Assert.Equal(bosses + 6, pool.bosses.Count);
+			Assert.Equal((bosses + 6, 2100), (pool.bosses.Count, EnemyCore.Instance.MaxStage));
+		}
+
+		[Fact]
+		public void AnOwnedKeyRaisesTheCapOnceHoweverOftenTheBattleLoads()
+		{
+			Game.Start("i\tPP_STAGE\t14\ns\titem.key_school.balance\t1\ns\tPLAYER_NAME\tAki\n");
+			Game.Wait(3);
+			for (int i = 0; i < 2; i++)
+			{
+				Host.Run("click", "galleryButton");
+				Game.Wait(2);
+				Host.Run("click", "FieldGuideView", "BackToBattleScene");
+				Game.Wait(3);
+			}
+			Assert.Equal(2100, EnemyCore.Instance.MaxStage);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using Alritix.AOM.Example;
+using UnityEngine;
 using Xunit;
 
 namespace Alritix.AOM.Tests
@@ -23,6 +24,24 @@ namespace Alritix.AOM.Tests
 			Game.Wait(5);
 			Assert.Contains("EndOfWorldOverlayView(Clone)/title", Game.Screen());
 			Assert.Contains("currentStageText: 2000", Game.Screen());
+		}
+
+		[Fact]
+		public void ANewPlayerMeetsTheFairyOnceTheStoryIntroCloses()
+		{
+			Game.Start();
+			EngineHost.Seed(1);
+			Game.Wait(3);
+			Host.Run("click", "StoryIntroView", "CloseView");
+			for (int s = 0; s < 200; s++)
+			{
+				Game.Wait(1);
+				if (GameManager.instance.fairyTreasureBoxBtn.gameObject.activeSelf)
+				{
+					Host.Run("tap", "fairyTreasureBoxBtn");
+				}
+			}
+			Assert.True(GamePlayStatManager.Instance.Stat[StatType.GetFairyPresent] > 0);
 		}
 	}
 }

@@ -32,5 +32,22 @@ namespace Alritix.AOM.Tests
 			Assert.True(HeroCore.Instance.AllHeroAlive);
 			Assert.Contains("diamondBalance: 45", Game.Screen());
 		}
+
+		[Fact]
+		public void AHeroKilledBeforeAPrestigeFightsWhenBoughtAgain()
+		{
+			Game.Start("i\tPP_STAGE\t55\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\ns\titem.avatar_level.balance\t700\n");
+			EngineHost.Seed(1);
+			Game.Wait(3);
+			Host.Run("click", "bossFightButton");
+			Game.Wait(32);
+			Assert.False(HeroCore.Instance.AllHeroAlive);
+			Host.Run("click", "PrestigeMenuView", "InitView");
+			Host.Run("click", "confirmBtn");
+			Game.Wait(8);
+			Host.Run("click", "HE1", "Give", "5");
+			Game.Wait(6);
+			Assert.DoesNotContain("currentWaveText: 0 / 10", Game.Screen());
+		}
 	}
 }

@@ -16,6 +16,15 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
+		public void TheHudShowsTheSavedDiamondsAndRelicsAtStart()
+		{
+			Game.Start("s\tPLAYER_NAME\tAki\ns\tcurrency.currency_diamond.balance\t42\ns\tcurrency.currency_relic.balance\t9\n");
+			Game.Wait(3);
+			Assert.Contains("diamondBalance: 42", Game.Screen());
+			Assert.Contains("relicBalance: 9", Game.Screen());
+		}
+
+		[Fact]
 		public void ReturningPlayerGetsTheNoticeBoardInTheSavedLanguage()
 		{
 			Game.Start("s\tPLAYER_NAME\tAki\ni\tPP_TUTORIAL_COMPLETED_7\t1\ns\tPP_LANGUAGE\tja\n");
