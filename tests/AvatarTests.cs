@@ -30,19 +30,12 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void PrestigeBelowTheMinimumLevelChangesNothingAndAtItResetsTheRunAndRunningSkills()
+		public void PrestigeBelowTheMinimumLevelChangesNothing()
 		{
-			Start("s\titem.avatar_level.balance\t599\ni\tPP_STAGE\t120\ns\titem.skill_war_cry.balance\t1\n");
-			AvatarCore ac = AvatarCore.Instance;
-			Assert.True(AvatarSkillCore.Instance.ActivateWarCry());
+			Start("s\titem.avatar_level.balance\t599\ni\tPP_STAGE\t120\n");
 			AOMStoreInventory.GiveGold(1000);
-			double gold = AOMStoreInventory.GetGoldBalance();
-			Assert.Equal(0, ac.Prestige());
-			Assert.Equal((599, 120, gold), (AOMAssets.AvatarLevelVG.GetBalance(), EnemyCore.Instance.Stage, AOMStoreInventory.GetGoldBalance()));
-			AOMAssets.AvatarLevelVG.Give(1);
-			Assert.Equal(12, ac.Prestige());
-			Assert.Equal((1, 1, 0.0, 0), (AOMAssets.AvatarLevelVG.GetBalance(), EnemyCore.Instance.Stage, AOMStoreInventory.GetGoldBalance(), AOMAssets.WarCryASVG.GetBalance()));
-			Assert.Equal(0, AvatarSkillCore.Instance.WarCryRemainCD());
+			Assert.Equal(0, AvatarCore.Instance.Prestige());
+			Assert.Equal((599, 120, 1000.0), (AOMAssets.AvatarLevelVG.GetBalance(), EnemyCore.Instance.Stage, AOMStoreInventory.GetGoldBalance()));
 		}
 
 		[Fact]

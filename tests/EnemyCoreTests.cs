@@ -37,18 +37,11 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void TheEndOfWorldShowsOnceAtTheMaxStageAndARaisedCapClearsItButNeverPassesTheSystemCap()
+		public void ARaisedCapClearsTheEndOfWorldButNeverPassesTheSystemCap()
 		{
-			EnemyCore ec = Start("i\tPP_STAGE\t2500\ni\tPP_WAVE\t10\n");
-			Assert.Equal(2000, ec.Stage);
-			Alritix.AOM.Example.Host.Run("click", "bossFightButton");
-			GameManager.instance.LoadNextLevel(false);
-			Game.Wait(0.5f);
-			Assert.Equal((2000, 0), (ec.Stage, ec.Wave));
-			Assert.Contains("EndOfWorldOverlayView(Clone)", Game.Screen());
-			Assert.Equal(1, PlayerPrefs.GetInt("Arrived_EndOfWorld"));
+			EnemyCore ec = Start("i\tPP_STAGE\t2500\ni\tArrived_EndOfWorld\t1\n");
 			ec.IncreaseMaxStage(2400);
-			Assert.Equal((2000, 1), (ec.MaxStage, PlayerPrefs.GetInt("Arrived_EndOfWorld")));
+			Assert.Equal((2000, 2000, 1), (ec.Stage, ec.MaxStage, PlayerPrefs.GetInt("Arrived_EndOfWorld")));
 			ec.IncreaseMaxStage(2300);
 			Assert.Equal((2300, 0), (ec.MaxStage, PlayerPrefs.GetInt("Arrived_EndOfWorld")));
 		}
@@ -63,6 +56,14 @@ namespace Alritix.AOM.Tests
 			Assert.Equal((7, EnemyType.MiniBoss), (ec.Wave, ec.CurrentEnemyType));
 			ArtifactAssets.Artifact025.Give(1);
 			Assert.Equal((6, 7, EnemyType.MiniBoss), (ec.WavePerStage, ec.Wave, ec.CurrentEnemyType));
+		}
+
+		[Fact]
+		public void ABossDropsARelicOnlyOnEveryTenthStageFromEighty()
+		{
+			EnemyCore ec = Start("i\tPP_WAVE\t10\n");
+			Func<int, bool> drops = stage => { ec.Stage = stage; ec.NextEnemy(true); ec.NextEnemy(false); return GameManager.instance.relic.gameObject.activeSelf; };
+			Assert.Equal((false, false, true), (drops(70), drops(85), drops(80)));
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using Alritix.AOM.Example;
+using UnityEngine;
 using Xunit;
 
 namespace Alritix.AOM.Tests
@@ -9,13 +10,14 @@ namespace Alritix.AOM.Tests
 		public void TappedFairyGivesAPresentAndTheMaxStageBossEndsTheWorld()
 		{
 			Game.Start("i\tPP_STAGE\t2000\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ni\tPP_TUTORIAL_COMPLETED_2\t1\n");
+			EngineHost.Seed(1);
 			for (int s = 0; s < 300 && !GameManager.instance.fairyTreasureBoxBtn.gameObject.activeSelf; s++)
 			{
 				Game.Wait(1);
 			}
 			Host.Run("tap", "fairyTreasureBoxBtn");
 			Game.Wait(3);
-			Assert.True(AOMStoreInventory.GetGoldBalance() > 0 || AvatarSkillCore.Instance.ShadowCloneRemainDuration() > 0);
+			Assert.Equal(Formulas.EnemyBasicGold(2000) * 10, AOMStoreInventory.GetGoldBalance());
 
 			Host.Run("click", "bossFightButton");
 			Host.Run("click", "item_doom", "Give", "1");
@@ -23,6 +25,7 @@ namespace Alritix.AOM.Tests
 			Game.Wait(5);
 			Assert.Contains("EndOfWorldOverlayView(Clone)/title", Game.Screen());
 			Assert.Contains("currentStageText: 2000", Game.Screen());
+			Assert.Equal(1, PlayerPrefs.GetInt("Arrived_EndOfWorld"));
 		}
 	}
 }

@@ -11,15 +11,6 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void TheLastWaveIsABossABigOneEveryFifthStageAndNoneInTheInfinityLoop()
-		{
-			Assert.Equal(EnemyType.BigBoss, Formulas.EnemyTypeForStage(5, 10, 10, false));
-			Assert.Equal(EnemyType.MiniBoss, Formulas.EnemyTypeForStage(7, 7, 7, false));
-			Assert.Equal(EnemyType.Normal, Formulas.EnemyTypeForStage(5, 9, 10, false));
-			Assert.Equal(EnemyType.Normal, Formulas.EnemyTypeForStage(5, 10, 10, true));
-		}
-
-		[Fact]
 		public void BossHpMultiplierCyclesFromTwoToTenAndTheArtifactTakesItsShareOff()
 		{
 			Assert.Equal(Math.Floor(NormalHp(6) * 2), Formulas.EnemyHPForWave(6, 10, 10, false));

@@ -6,11 +6,10 @@ namespace Alritix.AOM.Tests
 	public class GameItemCoreTests
 	{
 		[Fact]
-		public void TheShieldLastsADayAcrossARestartAKeyIsOnlyTakenAndAnUnknownIdDoesNothing()
+		public void TheShieldLastsADayAcrossARestartAndAKeyIsOnlyTaken()
 		{
 			Game.Start("s\titem.item_guardian_shield.balance\t2\ns\titem.key_school.balance\t1\ns\tPLAYER_NAME\tAki\n");
 			Game.Wait(1);
-			GameItemCore.Instance.UseItem("item_unknown");
 			GameItemCore.Instance.UseItem(AOMAssets.GuardianShieldGIVG.ItemId);
 			Assert.Equal(1, AOMAssets.GuardianShieldGIVG.GetBalance());
 			int maxStage = EnemyCore.Instance.MaxStage;

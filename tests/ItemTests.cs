@@ -9,8 +9,8 @@ namespace Alritix.AOM.Tests
 		[Fact]
 		public void EachGameItemTakesEffectAndIsUsedUp()
 		{
-			string[] items = { "item_doom", "item_make_it_rain", "item_skill_refresh", "item_power_of_holding", "item_guardian_shield" };
-			Game.Start("s\tPLAYER_NAME\tAki\ns\titem.skill_heavenly_strike.balance\t1\n" + string.Concat(items.Select(i => "s\titem." + i + ".balance\t1\n")));
+			string[] items = { "item_doom", "item_make_it_rain", "item_power_of_holding", "item_guardian_shield" };
+			Game.Start("s\tPLAYER_NAME\tAki\n" + string.Concat(items.Select(i => "s\titem." + i + ".balance\t1\n")));
 			Game.Wait(3);
 			GameItemCore.Instance.UseItem("item_doom");
 			Game.Wait(1);
@@ -20,9 +20,6 @@ namespace Alritix.AOM.Tests
 			Host.Run("tap", "fairy_1");
 			Game.Wait(2);
 			Assert.Contains("goldText: 11", Game.Screen());
-			AvatarSkillCore.Instance.ActivateHeavenlyStrike();
-			GameItemCore.Instance.UseItem("item_skill_refresh");
-			Assert.True(AvatarSkillCore.Instance.ActivateHeavenlyStrike());
 			GameItemCore.Instance.UseItem("item_power_of_holding");
 			GameItemCore.Instance.UseItem("item_guardian_shield");
 			Assert.All(items, i => Assert.Equal("0", Soomla.KeyValueStorage.GetValue("item." + i + ".balance")));

@@ -17,13 +17,14 @@ namespace Alritix.AOM.Tests
 			Host.Run("click", "BuyItemOverlay", "CostMoney");
 			Assert.Equal(0, AOMAssets.AnotherWorldKeyGIVG.GetBalance());
 
-			AOMStoreInventory.GiveDiamond(600);
+			AOMStoreInventory.GiveDiamond(500);
 			Host.Run("click", "Boss_011", "OpenKeyShop", "key_another_world");
 			Host.Run("click", "BuyItemOverlay", "CostGems");
 			Game.Wait(1);
 			Assert.Contains("MoetifactGachaResultMenuView(Clone)/mfName: Key of Another World", Game.Screen());
+			Assert.DoesNotContain("BuyItemOverlay", Game.Screen());
 			Assert.Equal(1, AOMAssets.AnotherWorldKeyGIVG.GetBalance());
-			Assert.Equal(100, AOMStoreInventory.GetDiamondBalance());
+			Assert.Equal(0, AOMStoreInventory.GetDiamondBalance());
 		}
 	}
 }

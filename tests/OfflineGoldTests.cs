@@ -7,7 +7,7 @@ namespace Alritix.AOM.Tests
 	public class OfflineGoldTests
 	{
 		[Fact]
-		public void OfflineGoldIsPaidNotificationsComeAndGoAndTheGoldIsKept()
+		public void OfflineGoldIsPaidAndTheGoldIsSavedOnPauseAndOnQuit()
 		{
 			double hourAgo = Math.Floor(UnitConverter.ConvertToTimestamp(DateTime.Now)) - 3600;
 			Game.Start("i\tPP_STAGE\t12\ni\tPP_WAVE\t3\ns\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\ns\tlast_active_time\t" + hourAgo + "\n");
@@ -18,15 +18,13 @@ namespace Alritix.AOM.Tests
 			double gold = AOMStoreInventory.GetGoldBalance();
 			Assert.True(gold - before > 10000, "offline gold " + (gold - before));
 
-			string log = Game.Printed(() =>
-			{
-				Host.Run("focus", "off");
-				Host.Run("focus", "on");
-			});
-			Assert.Matches(@"LocalNotification: #1 in 10800 s .*collected [\d.]+K gold(.|\n)*LocalNotification: none scheduled", log);
-
+			Host.Run("pause", "on");
+			Assert.Equal(gold.ToString("R"), Soomla.KeyValueStorage.GetValue("aom.gold.balance"));
+			Host.Run("pause", "off");
+			AOMStoreInventory.GiveGold(5);
+			gold = AOMStoreInventory.GetGoldBalance();
 			Game.Restart();
-			Assert.True(AOMStoreInventory.GetGoldBalance() >= gold);
+			Assert.Equal(gold, AOMStoreInventory.GetGoldBalance());
 		}
 	}
 }

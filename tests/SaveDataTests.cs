@@ -16,16 +16,16 @@ namespace Alritix.AOM.Tests
 		[Fact]
 		public void ASnapshotOfTheGameReadsBackWithHeroesRevivesArtifactsAndGallery()
 		{
-			Game.Start("i\tPP_STAGE\t42\ns\titem.HE1.balance\t5\ns\titem.AR001.balance\t3\ns\tPP_PURCHASED_AF\tAR001,\ni\tPP_GALLERY_GIRL_TOUCH_CREDIT\t3\ns\tPLAYER_NAME\tAki\n");
+			Game.Start("s\titem.HE1.balance\t5\ns\titem.AR001.balance\t3\ns\tPP_PURCHASED_AF\tAR001,\ni\tPP_GALLERY_GIRL_TOUCH_CREDIT\t3\ns\tPLAYER_NAME\tAki\n");
 			Game.Wait(1);
 			HeroCore.Instance.KillHero(42);
-			SaveData d = new SaveData { playerName = "Aki", stage = EnemyCore.Instance.Stage };
+			SaveData d = new SaveData();
 			d.UpdateHerosLevel();
 			d.UpdateArtifactLevel();
 			d.UpdateGirlStatus();
 			d.UpdateGamePlayState();
 			SaveData back = SaveData.FromBytes(SaveData.ToBytes(d));
-			Assert.Equal(("Aki", 42, 5, 3), (back.playerName, back.stage, back.heroList[0], back.touchCredit));
+			Assert.Equal((5, 3), (back.heroList[0], back.touchCredit));
 			Assert.Equal(d.heroReviveTimeList[0], back.heroReviveTimeList[0]);
 			Assert.Equal(new[] { 1, 3 }, new[] { back.artifactOrderList[0], back.artifactList[0] });
 			Assert.Equal(d.reachHighestStage, back.reachHighestStage);

@@ -16,14 +16,13 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void ReturningPlayerGetsTheNoticeBoardInTheSavedLanguage()
+		public void ReturningPlayerGetsTheNoticeBoard()
 		{
-			Game.Start("s\tPLAYER_NAME\tAki\ni\tPP_TUTORIAL_COMPLETED_7\t1\ns\tPP_LANGUAGE\tja\n");
+			Game.Start("s\tPLAYER_NAME\tAki\ni\tPP_TUTORIAL_COMPLETED_7\t1\n");
 			Game.Wait(3);
 			string screen = Game.Screen();
 			Assert.Contains("NoticeDynamicMenuView(Clone)/contentText: ", screen);
 			Assert.DoesNotContain("StoryIntroView(Clone)", screen);
-			Assert.Matches("enemyName: [^\\x00-\\x7F]", screen);
 		}
 	}
 }

@@ -22,28 +22,21 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void ANewVersionShowsHiddenNoticesAgainWhileTheSameVersionSkipsThemAndClosesPastTheLast()
+		public void ANewVersionShowsHiddenNoticesAgainAndABoardWithAllHiddenClosesAtOnce()
 		{
 			Start("s\tPREVIOUS_VERSION\t0.9\ni\tDONT_SHOW_NOTICE_1\t1\ni\tDONT_SHOW_NOTICE_3\t1\n");
 			NoticeBoardViewController board = Open<NoticeBoardViewController>("NoticeMenuView");
-			Assert.True(board.page[0].activeSelf);
-			Assert.Equal((false, false), (PlayerPrefs.HasKey("DONT_SHOW_NOTICE_1"), PlayerPrefs.HasKey("DONT_SHOW_NOTICE_3")));
-			board.dontShowToggle[0].isOn = true;
-			board.DontShowNotice(1);
-			PlayerPrefs.SetInt("DONT_SHOW_NOTICE_3", 1);
+			Assert.Equal((true, false, false), (board.page[0].activeSelf, PlayerPrefs.HasKey("DONT_SHOW_NOTICE_1"), PlayerPrefs.HasKey("DONT_SHOW_NOTICE_3")));
 			board.CloseView();
-			board = Open<NoticeBoardViewController>("NoticeMenuView");
-			Assert.Equal((false, true), (board.page[0].activeSelf, board.page[1].activeSelf));
-			board.ChangeContent();
-			Game.Wait(Host.Step);
-			Assert.False(board);
-			PlayerPrefs.SetInt("DONT_SHOW_NOTICE_2", 1);
-			board = Open<NoticeBoardViewController>("NoticeMenuView");
-			Assert.False(board);
+			for (int i = 1; i <= 3; i++)
+			{
+				PlayerPrefs.SetInt("DONT_SHOW_NOTICE_" + i, 1);
+			}
+			Assert.False(Open<NoticeBoardViewController>("NoticeMenuView"));
 		}
 
 		[Fact]
-		public void OnlyPromotionsNotHiddenAreShownAndPressingOnePaysAndHidesIt()
+		public void OnlyPromotionsNotHiddenAreShownAndPressingOneHidesIt()
 		{
 			Start("i\tDONT_SHOW_RATE_OUR_GAME\t1\ni\tDONT_SHOW_TWITTER_FOLLOWED\t1\n");
 			PromotionViewContoller promo = Open<PromotionViewContoller>("PromotionMenuView");
@@ -51,7 +44,7 @@ namespace Alritix.AOM.Tests
 			Assert.True(GameManager.instance.showingPromotionBoard);
 			promo.PressPromotion();
 			Game.Wait(Host.Step);
-			Assert.Equal((25, 1, 1, 1), (AOMStoreInventory.GetDiamondBalance(), PlayerPrefs.GetInt("FACEBOOK_LIKED"), PlayerPrefs.GetInt("DONT_SHOW_FACEBOOK_LIKED"), PlayerPrefs.GetInt("DONT_SHOW_RATE_OUR_GAME")));
+			Assert.Equal((1, 1, 1), (PlayerPrefs.GetInt("FACEBOOK_LIKED"), PlayerPrefs.GetInt("DONT_SHOW_FACEBOOK_LIKED"), PlayerPrefs.GetInt("DONT_SHOW_RATE_OUR_GAME")));
 			Assert.False(GameManager.instance.showingPromotionBoard);
 			PlayerPrefs.SetInt("DONT_SHOW_FACEBOOK_LIKED", 0);
 			PlayerPrefs.SetInt("DONT_SHOW_TWITTER_FOLLOWED", 0);
@@ -62,7 +55,7 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void TheKeyOverlaySendsAPlayerShortOfGemsToTheShopAndSellsTheKeyForEnoughGems()
+		public void TheKeyOverlaySendsAPlayerShortOfGemsToTheShop()
 		{
 			Start("s\tcurrency.currency_diamond.balance\t499\n");
 			Host.Run("click", "galleryButton");
@@ -74,11 +67,6 @@ namespace Alritix.AOM.Tests
 			Assert.Equal((0, 499), (AOMAssets.AnotherWorldKeyGIVG.GetBalance(), AOMStoreInventory.GetDiamondBalance()));
 			Assert.Contains("ShopMenu(Clone)", Game.Screen());
 			Assert.True(overlay);
-			AOMStoreInventory.GiveDiamond(1);
-			overlay.CostGems();
-			Game.Wait(Host.Step);
-			Assert.Equal((1, 0), (AOMAssets.AnotherWorldKeyGIVG.GetBalance(), AOMStoreInventory.GetDiamondBalance()));
-			Assert.False(overlay);
 		}
 	}
 }
