@@ -30,7 +30,8 @@ namespace Alritix.AOM.Tests
 			Game.Wait(1);
 			string printed = Game.Printed(() => EngineHost.Focus(false));
 			Assert.Contains("#1 in 10800 s", printed);
-			Assert.Contains("#2 in 10780 s", printed);
+			// Three credits of an hour less the 19.5 s already run, and the wall clock's own seconds since.
+			Assert.Matches(@"#2 in 107(7\d|80) s", printed);
 			Assert.Equal(Formulas.OfflineGoldDrop(10800, 1), OfflineGoldManager.instance.predictOfflineGoldAmount);
 			Assert.EndsWith("LocalNotification: none scheduled", Game.Printed(() => EngineHost.Focus(true)).Trim());
 			Assert.Equal(0, PlayerPrefs.GetInt("CURRENT_MAX_RUB_QUOTA_NOTIFICATION_ID"));
