@@ -83,7 +83,13 @@ namespace Alritix.AOM.Example
 					EngineHost.Run(F(w[1]), Step);
 					break;
 				case "tap":
-					Vector3 p = w.Length > 2 ? new Vector3(F(w[1]), F(w[2]), 0) : w.Length > 1 ? Find(w[1]).transform.position : EnemyPoint();
+					GameObject at = w.Length == 2 ? Find(w[1]) : null;
+					if (w.Length == 2 && at == null)
+					{
+						Console.WriteLine("! nothing to click: " + w[1]);
+						break;
+					}
+					Vector3 p = w.Length > 2 ? new Vector3(F(w[1]), F(w[2]), 0) : at != null ? at.transform.position : EnemyPoint();
 					EngineHost.SetMouse(p, true);
 					EngineHost.Frame(Step);
 					EngineHost.SetMouse(p, false);
@@ -153,9 +159,10 @@ namespace Alritix.AOM.Example
 		}
 
 		/// <summary>
-		/// Presses the button wired to METHOD: the active object of that name (its components, then its
-		/// parents'), else the live instance of the class of that name, else the overlay prefab of that
-		/// name opened afresh. Without a method the object's toggle flips and its button's listeners run.
+		/// Presses the button wired to METHOD: the active object of that name whose button, if any, is
+		/// interactable (its components, then its parents'), else the live instance of the class of that
+		/// name, else the overlay prefab of that name opened afresh. Without a method the object's toggle
+		/// flips and its button's listeners run.
 		/// </summary>
 		static void Click(string name, string method, string arg)
 		{
@@ -255,22 +262,24 @@ namespace Alritix.AOM.Example
 		}
 
 		/// <summary>
-		/// The active object of that name, the last made first; an inactive one when no active one has it.
+		/// The active object of that name that a player can press (no button, or an interactable one), the
+		/// last made first; null when there is none.
 		/// </summary>
 		static GameObject Find(string name)
 		{
-			List<GameObject> all = EngineHost.AllObjects().Where(o => o.name == name || o.name == name + "(Clone)").ToList();
-			return all.LastOrDefault(o => o.activeInHierarchy) ?? all.LastOrDefault();
+			return EngineHost.AllObjects().LastOrDefault(o => (o.name == name || o.name == name + "(Clone)") && o.activeInHierarchy && (o.GetComponent<UnityEngine.UI.Selectable>() == null || o.GetComponent<UnityEngine.UI.Selectable>().interactable));
 		}
 
 		/// <summary>
 		/// Invokes the public method of that name whose parameters the argument can fill, and prints
 		/// what it returns. A component parameter gets the clicked object's own (e.g. its label).
+		/// Property accessors are left out (no command sets what only the game sets), but for typing
+		/// into a text field.
 		/// </summary>
 		static bool Call(Type type, object target, string method, string arg, GameObject clicked)
 		{
 			BindingFlags flags = BindingFlags.Public | (target != null ? BindingFlags.Instance : 0) | BindingFlags.Static;
-			foreach (MethodInfo m in type.GetMethods(flags).Where(x => x.Name == method).OrderBy(x => x.GetParameters().Length))
+			foreach (MethodInfo m in type.GetMethods(flags).Where(x => x.Name == method && (!x.IsSpecialName || target is UnityEngine.UI.InputField)).OrderBy(x => x.GetParameters().Length))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if ((arg == null && ps.Any(p => !p.IsOptional && !typeof(Component).IsAssignableFrom(p.ParameterType))) || (arg != null && ps.Length == 0))

@@ -12,6 +12,8 @@ namespace Alritix.AOM.Tests
 			Game.Wait(3);
 			Host.Run("click", "galleryButton");
 			Game.Wait(2);
+			Host.Run("drag", "900", "900", "600", "900");
+			Game.Wait(1);
 			Host.Run("click", "Boss_011", "OpenKeyShop", "key_another_world");
 			Assert.Contains("BuyItemOverlay(Clone)/priceMoney: $2.99", Game.Screen());
 			Host.Run("click", "BuyItemOverlay", "CostMoney");

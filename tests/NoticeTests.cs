@@ -22,7 +22,7 @@ namespace Alritix.AOM.Tests
 		[Fact]
 		public void NoticeBoardsPageHideOnRequestAndThePromotionPaysDiamonds()
 		{
-			Game.Start(Returning);
+			Game.Start(Returning + "i\tDONT_SHOW_FACEBOOK_LIKED\t1\ni\tDONT_SHOW_TWITTER_FOLLOWED\t1\n");
 			Assert.Contains("NoticeMenuView(Clone)/page_1/title", FixedBoard());
 			Host.Run("click", "dontShowToggle_1", "DontShowNotice", "1");
 			for (int i = 0; i < 3; i++)

@@ -123,7 +123,7 @@ namespace UnityEngine
 			Action build;
 			if (!scenes.TryGetValue(name, out build))
 			{
-				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered");
+				Debug.LogError("LoadScene: the host registered no scene named " + name);
 				return;
 			}
 			foreach (GameObject go in objects.ToArray())
@@ -462,7 +462,7 @@ namespace UnityEngine
 			}
 			else if (obj is Transform)
 			{
-				Debug.LogError("Destroying the transform component is not permitted.");
+				Debug.LogError("Destroy: a Transform goes only with its object");
 			}
 			else if (obj is Component)
 			{
@@ -570,7 +570,7 @@ namespace UnityEngine
 		{
 			if (!owner.go.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("StartCoroutine: " + owner.name + " is inactive, so no coroutine starts");
 				return null;
 			}
 			Coroutine co = new Coroutine();
@@ -684,7 +684,7 @@ namespace UnityEngine
 				{
 					if (!Call(inv.target, inv.method, null))
 					{
-						Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
+						Debug.LogError("Invoke: " + inv.target.GetType().Name + " has no method " + inv.method + " to call");
 					}
 					inv.at += inv.rate;
 					inv.cancelled |= inv.rate <= 0f;
@@ -701,7 +701,7 @@ namespace UnityEngine
 		{
 			if (Object.IsNull(original))
 			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
+				throw new ArgumentException("Instantiate: the original is null");
 			}
 			GameObject src = original is Component ? ((Component)original).go : original as GameObject;
 			if (src == null)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's event system (UnityEngine.EventSystems): UIBehaviour, the pointer handler
-// interfaces and PointerEventData. Pointer events reach handlers when the host calls them.
+// interfaces and PointerEventData, which the game's classes name. Nothing delivers pointer events here.
 namespace UnityEngine.EventSystems
 {
 	/// <summary>
@@ -10,20 +10,17 @@ namespace UnityEngine.EventSystems
 	}
 
 	/// <summary>
-	/// A pointer event: where the pointer is.
+	/// A pointer event.
 	/// </summary>
 	public class PointerEventData
 	{
-		public Vector2 position { get; set; }
 	}
 
 	public interface IPointerDownHandler
 	{
-		void OnPointerDown(PointerEventData eventData);
 	}
 
 	public interface IPointerUpHandler
 	{
-		void OnPointerUp(PointerEventData eventData);
 	}
 }

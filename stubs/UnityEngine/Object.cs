@@ -254,7 +254,7 @@ namespace UnityEngine
 		{
 			if (activeInHierarchy && !EngineHost.SendMessage(this, methodName))
 			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage: no behaviour of " + name + " has a method " + methodName);
 			}
 		}
 

@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			if (index >= touchCount)
 			{
-				throw new ArgumentException("Index out of bounds.");
+				throw new ArgumentException("GetTouch: there is no touch " + index);
 			}
 			Touch t = new Touch();
 			t.position = position;
@@ -536,7 +536,7 @@ namespace UnityEngine
 			string bundle = Path.GetFileName(path);
 			if (!EngineHost.bundles.ContainsKey(bundle) || open.Contains(bundle))
 			{
-				Debug.LogError(open.Contains(bundle) ? "The AssetBundle '" + bundle + "' can't be loaded because another AssetBundle with the same files is already loaded." : "Unable to open archive file: " + path);
+				Debug.LogError(open.Contains(bundle) ? "LoadFromFile: bundle " + bundle + " is open already" : "LoadFromFile: no bundle at " + path);
 				return null;
 			}
 			open.Add(bundle);

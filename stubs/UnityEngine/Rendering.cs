@@ -196,7 +196,7 @@ namespace UnityEngine
 			playing = enabled && gameObject.activeInHierarchy;
 			if (!playing)
 			{
-				Debug.LogWarning("Can not play a disabled audio source");
+				Debug.LogWarning("AudioSource.Play: the source is disabled or inactive, so nothing plays");
 			}
 		}
 
