@@ -54,6 +54,8 @@ namespace Alritix.AOM.Tests
 			EngineHost.PrefsFile = file;
 			// Gold is read back from the store's storage once a process, at start.
 			typeof(AOMStoreInventory).GetField("gold", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, double.Parse(Soomla.KeyValueStorage.GetValue("aom.gold.balance") ?? "0", System.Globalization.CultureInfo.InvariantCulture));
+			// The touch-credit maximum is static too; a new process starts it at 5, not at a maximum an artifact raised.
+			typeof(GalleryCore).GetField("touchCredit_Max", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 5);
 			Host.Start();
 		}
 
