@@ -19,14 +19,22 @@ namespace Alritix.AOM.Tests
 			Assert.Contains("HeroSkillMenuView(Clone)/heroLevel: Lv. 50", Game.Screen());
 		}
 
-		[Fact]
-		public void BossPastStageFiftyKillsAHeroAndDiamondsReviveItFromTheMenu()
+		/// <summary>
+		/// A 32 s boss fight at stage 55 with HE1 at 50 (seeded: the boss kills HE1), on the saved game plus prefs.
+		/// </summary>
+		static void BossFightAtStage55(string prefs)
 		{
-			Game.Start("i\tPP_STAGE\t55\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\ns\tcurrency.currency_diamond.balance\t100\n");
+			Game.Start("i\tPP_STAGE\t55\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\n" + prefs);
 			EngineHost.Seed(1);
 			Game.Wait(3);
 			Host.Run("click", "bossFightButton");
 			Game.Wait(32);
+		}
+
+		[Fact]
+		public void BossPastStageFiftyKillsAHeroAndDiamondsReviveItFromTheMenu()
+		{
+			BossFightAtStage55("s\tcurrency.currency_diamond.balance\t100\n");
 			Assert.Contains("HeroReviveMenuView(Clone)/reviveCostText: 55", Game.Screen());
 			Host.Run("click", "reviveButton");
 			Assert.True(HeroCore.Instance.AllHeroAlive);
@@ -36,11 +44,7 @@ namespace Alritix.AOM.Tests
 		[Fact]
 		public void AHeroKilledBeforeAPrestigeFightsWhenBoughtAgain()
 		{
-			Game.Start("i\tPP_STAGE\t55\ni\tPP_WAVE\t10\ns\tPLAYER_NAME\tAki\ns\titem.HE1.balance\t50\ns\titem.avatar_level.balance\t700\n");
-			EngineHost.Seed(1);
-			Game.Wait(3);
-			Host.Run("click", "bossFightButton");
-			Game.Wait(32);
+			BossFightAtStage55("s\titem.avatar_level.balance\t700\n");
 			Assert.False(HeroCore.Instance.AllHeroAlive);
 			Host.Run("click", "PrestigeMenuView", "InitView");
 			Host.Run("click", "confirmBtn");
