@@ -112,9 +112,9 @@ namespace Alritix.AOM
 			get
 			{
 				double damage = this.TapDamage * AOMAssets.HeavenlyStrikeASVG.EffectValue;
-				// Berserker rage multiplies the strike only while the time since its last use is
-				// under its duration; otherwise the factor is 1.0.
-				double berserkerRageInc = UnitConverter.ConvertToTimestamp(DateTime.Now) - AvatarSkillCore.Instance.BerserkerRageLastUse < AOMAssets.BerserkerRageASVG.Duration ? DamageFormulas.ActiveSkillBerserkerRageIncreaseForSkillLevel(AOMAssets.BerserkerRageASVG.GetBalance()) : 1.0;
+				// Berserker rage multiplies the strike by one plus its increase only while the time
+				// since its last use is under its duration; otherwise the factor is 1.0.
+				double berserkerRageInc = UnitConverter.ConvertToTimestamp(DateTime.Now) - AvatarSkillCore.Instance.BerserkerRageLastUse < AOMAssets.BerserkerRageASVG.Duration ? 1 + DamageFormulas.ActiveSkillBerserkerRageIncreaseForSkillLevel(AOMAssets.BerserkerRageASVG.GetBalance()) : 1.0;
 				return damage * berserkerRageInc;
 			}
 		}

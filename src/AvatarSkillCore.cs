@@ -275,7 +275,10 @@ namespace Alritix.AOM{
 				float timeDiff = (float)(UnitConverter.ConvertToTimestamp(System.DateTime.Now) - ShadowCloneLastUse);
 				remainTime = ShadowCloneCooldown() - timeDiff;
 				if(remainTime <= 0){
+					// Clearing the cooldown keeps the start time of a fairy clone that is still running.
+					double cloneStart = shadowCloneUsing;
 					ShadowCloneLastUse = 0;
+					shadowCloneUsing = cloneStart;
 				}
 			}
 			return remainTime;
@@ -440,26 +443,27 @@ namespace Alritix.AOM{
 
 		/// <summary>
 		/// Adds up the remaining cooldowns. A skill whose effect is still running adds nothing.
-		/// Heavenly Strike has no running effect to check, so it is always counted.
+		/// Heavenly Strike has no running effect to check, so it is always counted. A cooldown
+		/// that has just run out adds nothing, not its overrun.
 		/// </summary>
 		public float TotalCooldownTime(){
 			float totalTime = 0.0f;
 
-			totalTime += HeavenlyStrikeRemainCD();
+			totalTime += Math.Max(0f, HeavenlyStrikeRemainCD());
 			if(ShadowCloneRemainDuration() <= 0){
-				totalTime += ShadowCloneRemainCD();
+				totalTime += Math.Max(0f, ShadowCloneRemainCD());
 			}
 			if(CriticalStrikeRemainDuration() <= 0){
-				totalTime += CriticalStrikeRemainCD();
+				totalTime += Math.Max(0f, CriticalStrikeRemainCD());
 			}
 			if(WarCryRemainDuration() <= 0){
-				totalTime += WarCryRemainCD();
+				totalTime += Math.Max(0f, WarCryRemainCD());
 			}
 			if(BerserkerRageRemainDuration() <= 0){
-				totalTime += BerserkerRageRemainCD();
+				totalTime += Math.Max(0f, BerserkerRageRemainCD());
 			}
 			if(HandOfMidasRemainDuration() <= 0){
-				totalTime += HandOfMidasRemainCD();
+				totalTime += Math.Max(0f, HandOfMidasRemainCD());
 			}
 
 			return totalTime;

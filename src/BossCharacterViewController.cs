@@ -646,7 +646,10 @@ namespace Alritix.AOM
                 characterPointSlider.value = currPointLevel < 5 ? (float)currCharacterGallery.CalExp / (float)currCharacterGallery.levels [currPointLevel] : 1f;
 
                 GalleryCore.Instance.Touch ();
+                // A level-up in this step opened the reward overlay, which keeps rubbing blocked.
+                bool rewardOverlayOpen = !interactable;
                 UpdateCharacterTouchCredit ();
+                interactable = interactable && !rewardOverlayOpen;
 
                 //Send Analytics
                 Dictionary<string, object> rubMoetanDictionary = new Dictionary<string, object>
@@ -774,10 +777,8 @@ namespace Alritix.AOM
 
             interactable = GalleryCore.Instance.TouchCredit > 0 && !(currPointLevel > 4);
 
-            // Advancing from the currently selected index assumes that it was the previous level.
-            // If the player was viewing an older level, this moves to the next one after it
-            // instead.
-            SelectBossCharacterIndex (currSelectedIndex + 1);
+            // The view moves to the level just reached, whichever level was being viewed.
+            SelectBossCharacterIndex (currPointLevel);
         }
 
         /// <summary>

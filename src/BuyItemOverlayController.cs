@@ -160,11 +160,12 @@ namespace Alritix.AOM
         public void CostMoney(){
             if(this.virtualGood != null){
                 try{
-                    // The overlay closes only if BuyItem returns without throwing; any exception
-                    // is swallowed and leaves the overlay open.
+                    // The overlay closes only if BuyItem returns without throwing; an exception is
+                    // logged and leaves the overlay open.
                     StoreInventory.BuyItem(this.virtualGood.ItemId);
                     this.CloseShop();
-                }catch(Exception){
+                }catch(Exception e){
+                    Debug.LogError("BuyItem " + this.virtualGood.ItemId + ": " + e.Message);
                 }
             }
         }

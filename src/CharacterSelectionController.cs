@@ -117,8 +117,13 @@ namespace Alritix.AOM
                         this.btnKeyLock.SetActive(false);
 
                         if(!TutorialManager.Instance.CheckTutorialCompletedById(TutorialManager.TutorialType.BOSSGALLERAY)){
-                            this.gameObject.AddComponent<TutorialReceiver>().TutorialEventSetup(8);
-                            if(!this.gameObject.AddComponent<TutorialReceiver>().isTriggered){
+                            // One receiver per button, kept over refreshes, so the step is triggered once.
+                            TutorialReceiver receiver = this.gameObject.GetComponent<TutorialReceiver>();
+                            if(receiver == null){
+                                receiver = this.gameObject.AddComponent<TutorialReceiver>();
+                            }
+                            receiver.TutorialEventSetup(8);
+                            if(!receiver.isTriggered){
                                 TutorialManager.Instance.TriggerTutorial(8);                                
                             }
                         }
@@ -140,8 +145,8 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-1");
                                 this.btnKeyLock.SetActive(AOMAssets.AnotherWorldKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
-                                    // A new listener is added on every refresh with no removal, so
-                                    // repeated updates stack handlers on the same button.
+                                    // The listener of an earlier refresh goes first, so one click opens one shop.
+                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.AnotherWorldKeyGIVG.ItemId) );
                                 }
                             }
@@ -149,6 +154,7 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-2");
                                 this.btnKeyLock.SetActive(AOMAssets.SchoolKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
+                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.SchoolKeyGIVG.ItemId) );
                                 }
                             }
@@ -156,6 +162,7 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-3");
                                 this.btnKeyLock.SetActive(AOMAssets.ForestKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
+                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.ForestKeyGIVG.ItemId) );
                                 }
                             }
@@ -163,6 +170,7 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-4");
                                 this.btnKeyLock.SetActive(AOMAssets.SummerKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
+                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.SummerKeyGIVG.ItemId) );
                                 }
                             }

@@ -87,9 +87,7 @@ namespace Alritix.AOM
 		#region Private
 
 		/// <summary>
-		/// Fills a fresh SaveData from the live game and writes it to the cloud. A fresh one each
-		/// time, because UpdateHerosLevel clears the revive-time dictionary the last one shares with
-		/// HeroCore.
+		/// Fills a fresh SaveData from the live game and writes it to the cloud.
 		/// </summary>
 		private void SaveProgress()
 		{

@@ -132,12 +132,15 @@ namespace Alritix.AOM
 			{
 				SoundManager.instance.PlaySoundWithType(SoundType.BossSpawn_1);
 				Gallery girlWithID = GalleryCore.Instance.GetGirlWithID(base.gameObject.name.Replace("Boss_", string.Empty));
-				string bundleName = AOMAssetBundlesConstant.MoetanBundleNameById(int.Parse(girlWithID.girlId));
 				// Boss artwork is reloaded at break stage 01 on every spawn, whatever break level
-				// was reached earlier.
-				AssetBundleLoader.Instance.LoadSpriteAsset(bundleName, "mo_" + girlWithID.girlId + "_base01", this.spriteRenderer, delegate
+				// was reached earlier; a boss with no gallery entry keeps its own.
+				if (girlWithID != null)
 				{
-				});
+					string bundleName = AOMAssetBundlesConstant.MoetanBundleNameById(int.Parse(girlWithID.girlId));
+					AssetBundleLoader.Instance.LoadSpriteAsset(bundleName, "mo_" + girlWithID.girlId + "_base01", this.spriteRenderer, delegate
+					{
+					});
+				}
 				// A killed girl keeps Killed status; otherwise she becomes Showed when her boss
 				// appears.
 				if (girlWithID != null && girlWithID.Status != MonsterGirlStatus.Killed)
@@ -249,10 +252,13 @@ namespace Alritix.AOM
 					GameManager.instance.breakScene.SetActive(true);
 					// The next break artwork is base(breakLevel+2); from break index 0 this loads
 					// "base02", because base01 was shown at spawn.
-					AssetBundleLoader.Instance.LoadSpriteAsset(AOMAssetBundlesConstant.MoetanBundleNameById(int.Parse(girlWithID.girlId)), "mo_" + girlWithID.girlId + "_base" + (this.breakLevel + 2).ToString("00"), GameManager.instance.breakSceneChar, delegate
+					if (girlWithID != null)
 					{
-						this.spriteRenderer.sprite = GameManager.instance.breakSceneChar.sprite;
-					});
+						AssetBundleLoader.Instance.LoadSpriteAsset(AOMAssetBundlesConstant.MoetanBundleNameById(int.Parse(girlWithID.girlId)), "mo_" + girlWithID.girlId + "_base" + (this.breakLevel + 2).ToString("00"), GameManager.instance.breakSceneChar, delegate
+						{
+							this.spriteRenderer.sprite = GameManager.instance.breakSceneChar.sprite;
+						});
+					}
 				}
 				else if (this.monsterAnim != null)
 				{

@@ -139,8 +139,8 @@ namespace Alritix.AOM{
 					}
 					else{
 						// The end-of-world screen shows once, because the saved flag is set.
-						// IncreaseMaxStage clears the flag. Wave still wraps to 0, so the last
-						// stage repeats.
+						// A new cap from IncreaseMaxStage clears the flag. Wave still wraps to 0, so the
+						// last stage repeats.
 						if(PlayerPrefs.GetInt("Arrived_EndOfWorld", 0) == 0){
 							PlayerPrefs.SetInt("Arrived_EndOfWorld", 1);
 							GameManager.instance.ShowEndOfWorld();
@@ -258,7 +258,7 @@ namespace Alritix.AOM{
 		}
 
 		public void IncreaseMaxStage(int lv){
-			if (lv <= _systemMaxStage){
+			if (lv <= _systemMaxStage && lv != _maxStage){
 				_maxStage = lv;
 				PlayerPrefs.SetInt("Arrived_EndOfWorld", 0);
 			}

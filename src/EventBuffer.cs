@@ -46,6 +46,7 @@ namespace Alritix.AOM
 		{
 			this.values.Clear();
 			this.currentBufTime = 0f;
+			this.firstBufTime = 0f;
 		}
 
 		public abstract void SendToEventManager();

@@ -123,11 +123,10 @@ namespace Alritix.AOM
         /// <param name="index">index of the boss.</param>
         public void LoadBossCharacter(int index, System.Action successCallback){
             currentSelectedBossIndex = index;
-            // bossId can differ from the index; the loaded object is looked up by
-            // currentSelectedBossIndex when the callback runs, so a later selection before loading
-            // finishes changes which boss gets spawned.
+            // bossId can differ from the index; the loaded object is looked up by the index this
+            // call loaded, so a later selection before loading finishes spawns its own boss.
             this.bossCharacterPool.LoadMoetanById(this.bossCharacterPool.bosses[index].bossId, true, () => {
-                this.bossCharacter = (Enemy)this.bossCharacterPool.GetBossCharacterByIndex(currentSelectedBossIndex).GetComponent(typeof(Enemy));
+                this.bossCharacter = (Enemy)this.bossCharacterPool.GetBossCharacterByIndex(index).GetComponent(typeof(Enemy));
                 this.bossCharacter.SpawnAnimation();
                 successCallback.Invoke();
             });

@@ -389,7 +389,7 @@ namespace Alritix.AOM
 		private void SelectCurrentField(bool isInit = false)
 		{
 			if(isInit)
-				fieldGuideLayoutRect.transform.localPosition = new Vector3((selectedIndex - 1) * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
+				fieldGuideLayoutRect.transform.localPosition = new Vector3(-1 * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
 			else
                 fieldGuideLayoutRect.transform.localPosition = new Vector3(-1 * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
             allFieldSelectionObj[selectedIndex].transform.localPosition = new Vector3(allFieldSelectionObj[selectedIndex].transform.localPosition.x, allFieldSelectionObj[selectedIndex].transform.localPosition.y, 0);

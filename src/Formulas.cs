@@ -110,9 +110,8 @@ namespace Alritix.AOM
 					prob10XGold = 10;
 				}
 			}	
-			// The combined gold bonus is rounded up, so a total of 0.3 still doubles the gold
-			// (ceil(1.3) = 2).
-			return baseGold * (Math.Ceiling(heroSkillGoldDrop + afAllGoldDrop + 1)) * (1 + afOnGameGoldDrop) * prob10XGold;
+			// The combined gold bonus is added to one, so a total of 0.3 gives 1.3 times the gold.
+			return baseGold * (heroSkillGoldDrop + afAllGoldDrop + 1) * (1 + afOnGameGoldDrop) * prob10XGold;
 		}
 
 
@@ -126,8 +125,8 @@ namespace Alritix.AOM
 			double enemyHp = NormalEnemyHPForStage(stage);
 			// Offline time is capped at 6 hours, minus 20 seconds. The kill rate is capped at one
 			// per second, so a full 6 hours gives at most 21580 kills. Less than 20 seconds
-			// offline gives a negative result.
-			return Math.Floor(Math.Floor(Math.Min(1, HeroCore.Instance.TotalHeroDPS / enemyHp) * (Math.Min(60*60*6, offlineSec) - 20)) * EnemyBasicGold(stage)
+			// offline gives none.
+			return Math.Floor(Math.Floor(Math.Min(1, HeroCore.Instance.TotalHeroDPS / enemyHp) * Math.Max(0, Math.Min(60*60*6, offlineSec) - 20)) * EnemyBasicGold(stage)
 				* (1 + heroSkillGoldDrop + afAllGoldDrop));
 		}
 

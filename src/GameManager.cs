@@ -347,10 +347,10 @@ namespace Alritix.AOM
 			
 			if(CloudDataManager.singleton.CurrentSaveData.avatarSkillList.Count > 0)
 			{
-				for(int i = 0; i < AOMAssets.AvatarActiveSkillVGs.Count; i++)
+				for(int i = 0; i < AOMAssets.AvatarActiveSkillVGs.Count && i < CloudDataManager.singleton.CurrentSaveData.avatarSkillList.Count; i++)
 				{
-					// The save list is read by the same index as AvatarActiveSkillVGs, so it must
-					// hold at least as many entries as there are skills.
+					// The save list is read by the same index as AvatarActiveSkillVGs; skills past
+					// its end keep their balance.
 					int balance = CloudDataManager.singleton.CurrentSaveData.avatarSkillList[i];
 					
 					AOMAssets.AvatarActiveSkillVGs[i].ResetBalance(balance, false);
@@ -362,10 +362,10 @@ namespace Alritix.AOM
 		{
 			if(CloudDataManager.singleton.CurrentSaveData.heroList.Count > 0)
 			{
-				for(int i = 0; i < HeroAssets.Heroes.Count; i++)
+				for(int i = 0; i < HeroAssets.Heroes.Count && i < CloudDataManager.singleton.CurrentSaveData.heroList.Count; i++)
 				{
 					// heroList and heroPassiveList are indexed by position in HeroAssets.Heroes,
-					// so a save must keep that order and length.
+					// so a save must keep that order; heroes past its end keep their balance.
 					int hero_balance = CloudDataManager.singleton.CurrentSaveData.heroList[i];
 					HeroAssets.Heroes[i].ResetBalance(hero_balance, false);
 					
@@ -440,7 +440,8 @@ namespace Alritix.AOM
 		{
 			if(CloudDataManager.singleton.CurrentSaveData.achievementList.Count > 0)
 			{
-				for(int i = 0; i < AchievementAssets.Achievements.Count; i++)
+				// Achievements past the end of a save made before they were added keep their balance.
+				for(int i = 0; i < AchievementAssets.Achievements.Count && i < CloudDataManager.singleton.CurrentSaveData.achievementList.Count; i++)
 				{
 					AchievementAssets.Achievements[i].ResetBalance(CloudDataManager.singleton.CurrentSaveData.achievementList[i]);
 				}

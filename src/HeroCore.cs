@@ -106,8 +106,7 @@ namespace Alritix.AOM
 		}
 
 		/// <summary>
-		/// When each dead hero (by index) revives. SaveData clears the dictionary it was handed
-		/// before taking it again, so it is filled afresh from PlayerPrefs on each read.
+		/// When each dead hero (by index) revives, filled afresh from PlayerPrefs on each read.
 		/// </summary>
 		public IDictionary<int, DateTime> HeroReviveTime
 		{

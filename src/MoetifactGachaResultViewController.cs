@@ -34,10 +34,11 @@ namespace Alritix.AOM
             {
                 SoundManager.instance.PlaySoundWithType(SoundType.GachaResult);
                 timer = time;
-                if (thumbnailIcon == null && thumbnailIconName == null)
+                if (thumbnailIconName == null || Array.IndexOf(thumbnailIconName, mfId) < 0)
                 {
                     // The four key items take their icons from the diamond sheet and every other
-                    // result from the artifact sheet.
+                    // result from the artifact sheet; the sheet is loaded again when the cached one
+                    // lacks the id.
                     if (mfId.Equals(AOMAssets.SummerKeyGIVG.ItemId)
                     || mfId.Equals(AOMAssets.ForestKeyGIVG.ItemId)
                     || mfId.Equals(AOMAssets.SchoolKeyGIVG.ItemId)

@@ -61,10 +61,10 @@ namespace Alritix.AOM
                 selectionObjList.Add(selectionObjectP);
             }
 
-            // The grid is four cells wide; integer division drops a partial last row, so 10 cells
-            // give a height of two rows.
+            // The grid is four cells wide; a partial last row counts as a row, so 10 cells give a
+            // height of three rows.
             float calWidth = objListLayoutGrid.cellSize.x * 4f;
-            float calHeight = objListLayoutGrid.cellSize.y * (objListLayoutGrid.transform.childCount / 4);
+            float calHeight = objListLayoutGrid.cellSize.y * ((objListLayoutGrid.transform.childCount + 3) / 4);
 
             // The content is never narrower than the scroll view.
             if (objListScrollViewRect.sizeDelta.x > calWidth)

@@ -39,8 +39,9 @@ namespace Alritix.AOM
                 showedPromo.Add(2);
             }
 
-            // When every promotion is hidden, promoteType stays at its last value and the icon and
-            // buttons are left as they are.
+            // When every promotion is hidden, no promotion is chosen (promoteType -1) and the icon
+            // and buttons are left as they are.
+            promoteType = -1;
             if (showedPromo.Count > 0)
             {
                 // Range with an int upper bound excludes that bound, so every listed promotion can
@@ -67,7 +68,7 @@ namespace Alritix.AOM
 
         /// <summary>
         /// The 25 diamonds are paid whichever promotion is acted on, and each action also hides its
-        /// own promotion.
+        /// own promotion. With none chosen nothing is paid.
         /// </summary>
         public void PressPromotion()
         {
@@ -86,7 +87,10 @@ namespace Alritix.AOM
                     break;
             }
 
-			AOMStoreInventory.GiveDiamond(25);
+			if (promoteType >= 0)
+			{
+				AOMStoreInventory.GiveDiamond(25);
+			}
 
             CloseView();
         }

@@ -128,14 +128,14 @@ namespace Alritix.AOM
             }
 
             aliveHeroList.Clear();
-            // Clearing happens before reassignment, so this also empties the dictionary that the
-            // previous snapshot shared with HeroCore.
+            // The snapshot takes a copy of HeroCore's revive times, so clearing it leaves HeroCore's
+            // own dictionary as it is.
             heroReviveTimeList.Clear();
             foreach (var alive in HeroCore.Instance.HeroAlive)
             {
                 aliveHeroList.Add(alive);
             }
-            heroReviveTimeList = HeroCore.Instance.HeroReviveTime;
+            heroReviveTimeList = new Dictionary<int, DateTime>(HeroCore.Instance.HeroReviveTime);
             pp_ReviveTime = HeroCore.Instance.PP_HeroReviveTime;
         }
 

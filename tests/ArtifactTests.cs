@@ -20,6 +20,9 @@ namespace Alritix.AOM.Tests
 			Game.Start("s\tPLAYER_NAME\tAki\ns\tcurrency.currency_relic.balance\t10\ns\tcurrency.currency_diamond.balance\t100\n");
 			Game.Wait(3);
 			string id = ArtifactCore.Instance.Gacha().ItemId;
+			// The result view shows a key first and then the artifact.
+			Host.Run("click", "MoetifactGachaResultMenuView", "SetMoetifactItemId", "key_another_world");
+			Host.Run("click", "MoetifactGachaResultMenuView", "InitView");
 			Host.Run("click", "MoetifactGachaResultMenuView", "SetMoetifactItemId", id);
 			Host.Run("click", "MoetifactGachaResultMenuView", "InitView");
 			Assert.Contains("mfName: " + LanguageManager.Instance.GetTextValue(id + "_name"), Game.Screen());

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Alritix.AOM.Example;
 using UnityEngine;
@@ -14,9 +15,14 @@ namespace Alritix.AOM.Tests
 			Game.Wait(3);
 			Host.Run("click", "AOMStoreInventory", "GiveDiamond", "40");
 			Host.Run("focus", "off");
+			SaveData save = SaveData.FromBytes(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, CloudDataManager.CLOUD_SAVE_FILE)));
 
-			// Another device: no prefs, only the cloud save beside them.
-			Game.Restart(Path.Combine(Path.GetDirectoryName(EngineHost.PrefsFile), "fresh.prefs"));
+			// Another device: no prefs, only the cloud save beside them, as a version before the last achievement wrote it.
+			save.achievementList.RemoveAt(save.achievementList.Count - 1);
+			string cloud = Path.Combine(Path.GetTempPath(), "aom-tests", Guid.NewGuid().ToString("N"), CloudDataManager.CLOUD_SAVE_FILE);
+			Directory.CreateDirectory(Path.GetDirectoryName(cloud));
+			File.WriteAllBytes(cloud, SaveData.ToBytes(save));
+			Game.Restart(Path.Combine(Path.GetDirectoryName(cloud), "game.prefs"));
 			Game.Wait(3);
 			string screen = Game.Screen();
 			Assert.Contains("currentStageText: 12", screen);

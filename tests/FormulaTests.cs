@@ -22,12 +22,12 @@ namespace Alritix.AOM.Tests
 		}
 
 		[Fact]
-		public void GoldBonusIsRoundedUpAndOnlyNormalEnemiesAndChestsRollTheTenfoldDrop()
+		public void GoldBonusAddsToOneAndOnlyNormalEnemiesAndChestsRollTheTenfoldDrop()
 		{
 			double basic = Formulas.EnemyBasicGold(7);
 			Assert.Equal(1, Formulas.EnemyBasicGold(1));
 			Assert.Equal(Math.Ceiling(NormalHp(200) * (0.02 + 0.00045 * 150)), Formulas.EnemyBasicGold(200));
-			Assert.Equal(basic * 2, Formulas.EnemyGoldDropForLevel(7, EnemyType.Normal, 0.1, 0.2));
+			Assert.Equal(basic * 1.3, Formulas.EnemyGoldDropForLevel(7, EnemyType.Normal, 0.1, 0.2), 9);
 			Assert.Equal(basic * 4, Formulas.EnemyGoldDropForLevel(7, EnemyType.MiniBoss, af10XGold: 1));
 			Assert.Equal(basic * 10, Formulas.EnemyGoldDropForLevel(7, EnemyType.Normal, af10XGold: 1));
 			Assert.Equal(basic * 10 * 10, Formulas.EnemyGoldDropForLevel(7, EnemyType.TreasureChest, af10XGold: 1));

@@ -17,6 +17,9 @@ namespace Alritix.AOM.Tests
 			Assert.Contains("field_page_2/characterContainer/characterLayoutGrid/Boss_010/thmName: Unlocks at stage 50", Game.Screen());
 			Host.Run("drag", "600", "900", "900", "900");
 			Game.Wait(1);
+			// The gallery tutorial is not done: a refreshed button keeps its one receiver.
+			EventManager.CallGalleryCharacterButtonUpdate(0);
+			Assert.Single(UnityEngine.GameObject.Find("Boss_001").GetComponents<TutorialReceiver>());
 			Host.Run("click", "Boss_001", "SelectCharacter");
 			Game.Wait(2);
 			for (int i = 0; i < 8; i++)

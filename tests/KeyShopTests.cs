@@ -1,4 +1,5 @@
 using Alritix.AOM.Example;
+using UnityEngine;
 using Xunit;
 
 namespace Alritix.AOM.Tests
@@ -14,6 +15,14 @@ namespace Alritix.AOM.Tests
 			Game.Wait(2);
 			Host.Run("drag", "900", "900", "600", "900");
 			Game.Wait(1);
+			// A locked button refreshed again still opens one shop a click.
+			for (int i = 10; i < 24; i++)
+			{
+				EventManager.CallGalleryCharacterButtonUpdate(i);
+			}
+			Host.Run("click", "btnKeyLock");
+			Assert.Single(EngineHost.AllObjects(), o => o.name == "BuyItemOverlay(Clone)");
+			Host.Run("click", "BuyItemOverlay", "CloseShop");
 			Host.Run("click", "Boss_011", "OpenKeyShop", "key_another_world");
 			Assert.Contains("BuyItemOverlay(Clone)/priceMoney: $2.99", Game.Screen());
 			Host.Run("click", "BuyItemOverlay", "CostMoney");

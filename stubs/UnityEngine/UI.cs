@@ -17,6 +17,14 @@ namespace UnityEngine.Events
 		internal List<Delegate> listeners = new List<Delegate>();
 
 		/// <summary>
+		/// Removes every listener (the stand-in keeps no separate editor-set ones).
+		/// </summary>
+		public void RemoveAllListeners()
+		{
+			listeners.Clear();
+		}
+
+		/// <summary>
 		/// A copy for a cloned object: listeners on objects of the clone are moved to their copies.
 		/// </summary>
 		internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
