@@ -130,8 +130,10 @@ namespace Alritix.AOM
 
                     }else{
                         // The key button is hidden first, and only the key-gated branches below
-                        // turn it back on.
+                        // turn it back on; the listener of an earlier refresh goes too, so one click
+                        // opens one shop.
                         this.btnKeyLock.SetActive(false);
+                        this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                         // breakLevel[0] selects the lock message: 0 shows a temporary-lock text,
                         // -1 means the boss is locked behind a key item, and any other value is
                         // shown as the stage needed to unlock.
@@ -145,8 +147,6 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-1");
                                 this.btnKeyLock.SetActive(AOMAssets.AnotherWorldKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
-                                    // The listener of an earlier refresh goes first, so one click opens one shop.
-                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.AnotherWorldKeyGIVG.ItemId) );
                                 }
                             }
@@ -154,7 +154,6 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-2");
                                 this.btnKeyLock.SetActive(AOMAssets.SchoolKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
-                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.SchoolKeyGIVG.ItemId) );
                                 }
                             }
@@ -162,7 +161,6 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-3");
                                 this.btnKeyLock.SetActive(AOMAssets.ForestKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
-                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.ForestKeyGIVG.ItemId) );
                                 }
                             }
@@ -170,7 +168,6 @@ namespace Alritix.AOM
                                 this.keyLockIcon.sprite = Resources.Load<Sprite>("Sprites/Gallery/gallery_fieldGuideView/moetan-lock-btn-4");
                                 this.btnKeyLock.SetActive(AOMAssets.SummerKeyGIVG.GetBalance() == 0);
                                 if(this.btnKeyLock.activeInHierarchy){
-                                    this.btnKeyLock.GetComponent<Button>().onClick.RemoveAllListeners();
                                     this.btnKeyLock.GetComponent<Button>().onClick.AddListener(() => this.OpenKeyShop(AOMAssets.SummerKeyGIVG.ItemId) );
                                 }
                             }

@@ -41,7 +41,7 @@ namespace Alritix.AOM.Tests
 			skills.ActivateShadowClone(true);
 			Thread.Sleep(1500);
 			Assert.True(skills.ShadowCloneRemainCD() <= 0);
-			Assert.True(AvatarSkillCore.Instance.ShadowCloneRemainDuration() > 0);
+			Assert.True(skills.ShadowCloneRemainDuration() > 0);
 		}
 	}
 }
