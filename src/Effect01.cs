@@ -14,18 +14,18 @@ namespace Alritix.AOM
 		{
 			// The last character of the particle object's name must be a digit from 1 upward; it
 			// picks the pool index, so "..._3" selects pool 2.
-			int num = int.Parse(string.Empty + this.particles.name[this.particles.name.Length - 1]);
+			int poolNumber = int.Parse(string.Empty + this.particles.name[this.particles.name.Length - 1]);
 			if (this.particles.name.Contains("sp02"))
 			{
-				this.pool = Avatar.instance.shadowCloneEffectPools[num - 1];
+				this.pool = Avatar.instance.shadowCloneEffectPools[poolNumber - 1];
 			}
 			else if (this.particles.name.Contains("poh"))
 			{
-				this.pool = Avatar.instance.powerOfHoldingPools[num - 1];
+				this.pool = Avatar.instance.powerOfHoldingPools[poolNumber - 1];
 			}
 			else
 			{
-				this.pool = Avatar.instance.attackEffectPools[num - 1];
+				this.pool = Avatar.instance.attackEffectPools[poolNumber - 1];
 			}
 			GameObject pooledObject = this.pool.GetPooledObject();
 			pooledObject.SetActive(true);

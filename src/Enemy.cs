@@ -75,8 +75,7 @@ namespace Alritix.AOM
 		{
 			this.lastPlayAudioTime = 0f;
 			this.animator = base.GetComponent<Animator>();
-			SpriteRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer spriteRendererChild in componentsInChildren)
+			foreach (SpriteRenderer spriteRendererChild in base.gameObject.GetComponentsInChildren<SpriteRenderer>())
 			{
 				if (spriteRendererChild.material != null)
 				{
@@ -100,7 +99,6 @@ namespace Alritix.AOM
 				yield return new WaitForSeconds(1f);
 				this.killHeroTimer++;
 			}
-			yield break;
 		}
 
 		private int getHitTime_SFXCounter;
@@ -157,9 +155,9 @@ namespace Alritix.AOM
 				GameObject pooledObject = GameManager.instance.dmgTextObjectPool.GetPooledObject();
 				if (pooledObject)
 				{
-					TapDamageText component = pooledObject.GetComponent<TapDamageText>();
-					component.textObject.text = UnitConverter.ConverterDoubleToString(damage);
-					component.Spawn();
+					TapDamageText damageText = pooledObject.GetComponent<TapDamageText>();
+					damageText.textObject.text = UnitConverter.ConverterDoubleToString(damage);
+					damageText.Spawn();
 					pooledObject.SetActive(true);
 				}
 			}
@@ -208,21 +206,21 @@ namespace Alritix.AOM
 				{
 					// While Power of Holding is active, the Hit animation restarts at most about
 					// every 0.1 s of frame time instead of on every tick.
-					bool flag = !Avatar.instance.UsingPowerOfHolding;
+					bool playHitAnimation = !Avatar.instance.UsingPowerOfHolding;
 					if (Avatar.instance.UsingPowerOfHolding)
 					{
 						if (this.getHitTime_PowerOfHolding <= 0f)
 						{
 							this.getHitTime_PowerOfHolding = 0.1f;
-							flag = true;
+							playHitAnimation = true;
 						}
 						else
 						{
 							this.getHitTime_PowerOfHolding -= Time.deltaTime;
-							flag = false;
+							playHitAnimation = false;
 						}
 					}
-					if (flag)
+					if (playHitAnimation)
 					{
 						this.monsterAnim.Play("Hit", 0, 0f);
 					}
@@ -304,7 +302,6 @@ namespace Alritix.AOM
 			{
 				this.OnDie();
 			}
-			yield break;
 		}
 
 		private void RefreshEnemyHealthHUD()

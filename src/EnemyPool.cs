@@ -126,7 +126,7 @@ namespace Alritix.AOM
 
 		public void LoadMiniMoetanByIndex(int index, Action successCallback)
 		{
-			Action successCallback2 = delegate
+			Action miniBossSuccessCallback = delegate
 			{
 				this.miniBosses[index].miniBoss = AssetBundleLoader.LoadedAssetObj;
 				if (this.miniBosses[index].miniBoss != null)
@@ -139,7 +139,7 @@ namespace Alritix.AOM
 				}
 			};
 			// Mini-boss assets are numbered from 1: index 0 loads "Mt_001".
-			AssetBundleLoader.Instance.LoadAsset("mini_moetan-bundle", "Mt_" + (index + 1).ToString("000"), successCallback2);
+			AssetBundleLoader.Instance.LoadAsset("mini_moetan-bundle", "Mt_" + (index + 1).ToString("000"), miniBossSuccessCallback);
 		}
 
 		public void RemoveMiniBossById(string miniBossId)
@@ -161,7 +161,7 @@ namespace Alritix.AOM
 
 		public void LoadEnemyByIndex(int index, Action successCallback)
 		{
-			Action successCallback2 = delegate
+			Action enemySuccessCallback = delegate
 			{
 				this.currentEnemy = AssetBundleLoader.LoadedAssetObj;
 				if (this.currentEnemy != null)
@@ -172,7 +172,7 @@ namespace Alritix.AOM
 					successCallback();
 				}
 			};
-			AssetBundleLoader.Instance.LoadAsset("enemy-bundle", "Enemy_" + index.ToString("000"), successCallback2);
+			AssetBundleLoader.Instance.LoadAsset("enemy-bundle", "Enemy_" + index.ToString("000"), enemySuccessCallback);
 		}
 
 		public void RemoveEnemy()
@@ -189,7 +189,7 @@ namespace Alritix.AOM
 			{
 				GameObject boss = null;
 				int stage = EnemyCore.Instance.Stage;
-				bool isLastBoss = false;
+				bool bossFound = false;
 				for (int i = 0; i < this.bosses.Count; i++)
 				{
 					EnemyPool.Boss bossInfo = this.bosses[i];
@@ -199,7 +199,7 @@ namespace Alritix.AOM
 						// break index, and the search stops.
 						if (stage == bossInfo.breakLevel[j])
 						{
-							isLastBoss = true;
+							bossFound = true;
 							this.LoadMoetanById(bossInfo.bossId, false, delegate
 							{
 								boss = bossInfo.boss;
@@ -210,16 +210,16 @@ namespace Alritix.AOM
 							break;
 						}
 					}
-					if (isLastBoss)
+					if (bossFound)
 					{
 						break;
 					}
 				}
-				if (!isLastBoss)
+				if (!bossFound)
 				{
 					int k;
 					EnemyPool.Boss bossInfo;
-					List<EnemyPool.Boss> list = new List<EnemyPool.Boss>();
+					List<EnemyPool.Boss> notRevealedBosses = new List<EnemyPool.Boss>();
 					// At or beyond MaxStage, bosses still NotReveal in the gallery take priority,
 					// in list order.
 					if (stage >= EnemyCore.Instance.MaxStage)
@@ -229,11 +229,11 @@ namespace Alritix.AOM
 							Gallery girlWithID = GalleryCore.Instance.GetGirlWithID(this.bosses[l].bossId.Replace("Boss_", string.Empty));
 							if (girlWithID != null && girlWithID.Status == MonsterGirlStatus.NotReveal)
 							{
-								list.Add(this.bosses[l]);
+								notRevealedBosses.Add(this.bosses[l]);
 							}
 						}
 					}
-					if (list.Count == 0)
+					if (notRevealedBosses.Count == 0)
 					{
 						// Picks bosses at random until one has a first break level below the
 						// stage. This never ends if none qualifies.
@@ -246,7 +246,7 @@ namespace Alritix.AOM
 					}
 					else
 					{
-						bossInfo = list[0];
+						bossInfo = notRevealedBosses[0];
 					}
 					// Uses the highest break level already passed. With levels 480/580/680 at
 					// stage 600, this is index 1.
@@ -290,8 +290,8 @@ namespace Alritix.AOM
 			{
 				// The upper bound is exclusive, so this picks 1 to totalEnemies-1; index 0 is
 				// reserved for the treasure chest.
-				int i = UnityEngine.Random.Range(1, this.totalEnemies);
-				this.LoadEnemyByIndex(i, delegate
+				int enemyIndex = UnityEngine.Random.Range(1, this.totalEnemies);
+				this.LoadEnemyByIndex(enemyIndex, delegate
 				{
 					base.transform.localScale = this.enemyScale;
 					getEnemyCallback();
@@ -376,29 +376,19 @@ namespace Alritix.AOM
 				EnemyPool.Boss boss = new EnemyPool.Boss();
 				// Break levels are saved once as "a,b,c" and reused from the saved value
 				// afterwards.
-				string @string = PlayerPrefs.GetString("Boss_" + id.ToString("000"), string.Empty);
-				if (@string != string.Empty)
+				string savedBreakLevels = PlayerPrefs.GetString("Boss_" + id.ToString("000"), string.Empty);
+				if (savedBreakLevels != string.Empty)
 				{
-					string[] array = @string.Split(new char[]
-					{
-						','
-					});
+					string[] levels = savedBreakLevels.Split(',');
 					boss.breakLevel = new int[3];
-					boss.breakLevel[0] = int.Parse(array[0]);
-					boss.breakLevel[1] = int.Parse(array[1]);
-					boss.breakLevel[2] = int.Parse(array[2]);
+					boss.breakLevel[0] = int.Parse(levels[0]);
+					boss.breakLevel[1] = int.Parse(levels[1]);
+					boss.breakLevel[2] = int.Parse(levels[2]);
 				}
 				else
 				{
 					boss.breakLevel = this.AddBreakLevels(id);
-					PlayerPrefs.SetString("Boss_" + id.ToString("000"), string.Concat(new object[]
-					{
-						boss.breakLevel[0],
-						",",
-						boss.breakLevel[1],
-						",",
-						boss.breakLevel[2]
-					}));
+					PlayerPrefs.SetString("Boss_" + id.ToString("000"), boss.breakLevel[0] + "," + boss.breakLevel[1] + "," + boss.breakLevel[2]);
 				}
 				boss.bossId = "Boss_" + id.ToString("000");
 				// If the player is already past this boss's first break level, the girl is marked
