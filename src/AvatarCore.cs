@@ -259,8 +259,7 @@ namespace Alritix.AOM
 				{
 					for (int i = 0; i < AOMAssets.AvatarActiveSkillVGs.Count; i++)
 					{
-						AvatarActiveSkillVG a = AOMAssets.AvatarActiveSkillVGs[i];
-						a.ResetBalance(0, false);
+						AOMAssets.AvatarActiveSkillVGs[i].ResetBalance(0, false);
 					}
 				}
 
@@ -296,23 +295,23 @@ namespace Alritix.AOM
 		private void RecalTapDamage()
 		{
 			HeroCore he = HeroCore.Instance;
-			double artifactAllDamageBuff, unitTapDamageBuff, andibossDamageBuff, totalDPSPercentBuff;
-			he.EffectValue.TryGetValue(EffectType.AllDamage, out artifactAllDamageBuff);
+			double heroAllDamageBuff, unitTapDamageBuff, bossDamageBuff, totalDPSPercentBuff;
+			he.EffectValue.TryGetValue(EffectType.AllDamage, out heroAllDamageBuff);
 			he.EffectValue.TryGetValue(EffectType.TapDamage, out unitTapDamageBuff);
-			he.EffectValue.TryGetValue(EffectType.BossDamage, out andibossDamageBuff);
+			he.EffectValue.TryGetValue(EffectType.BossDamage, out bossDamageBuff);
             he.EffectValue.TryGetValue(EffectType.TotalDPSTapDamage, out totalDPSPercentBuff);
 
             // The TotalDPSTapDamage buff is added after the all-damage buff and before the other
             // multipliers. Example: base 100, all-damage 0.5, DPS 20, tap 0.1, artifact total 1.0,
             // Artifact029 0 gives (150 + 20) × 1.1 × 2 = 374.
-            this.tapDamage = (baseDamage * (1 + artifactAllDamageBuff) + totalDPSPercentBuff) * (1 + unitTapDamageBuff) * (1 + ArtifactCore.Instance.AllDamageBuffTotal) * (1 + ArtifactAssets.Artifact029.EffectValue);
-			this.tapNextLVDamage = (baseNextLVDamage * (1 + artifactAllDamageBuff) + totalDPSPercentBuff) * (1 + unitTapDamageBuff) * (1 + ArtifactCore.Instance.AllDamageBuffTotal) * (1 + ArtifactAssets.Artifact029.EffectValue);
+            this.tapDamage = (baseDamage * (1 + heroAllDamageBuff) + totalDPSPercentBuff) * (1 + unitTapDamageBuff) * (1 + ArtifactCore.Instance.AllDamageBuffTotal) * (1 + ArtifactAssets.Artifact029.EffectValue);
+			this.tapNextLVDamage = (baseNextLVDamage * (1 + heroAllDamageBuff) + totalDPSPercentBuff) * (1 + unitTapDamageBuff) * (1 + ArtifactCore.Instance.AllDamageBuffTotal) * (1 + ArtifactAssets.Artifact029.EffectValue);
 			// The boss buff applies only against bosses, which is why an enemy type change
 			// triggers recalculation.
 			if (EnemyCore.Instance.CurrentEnemyType == EnemyType.BigBoss || EnemyCore.Instance.CurrentEnemyType == EnemyType.MiniBoss)
 			{
-				this.tapDamage *= 1 + andibossDamageBuff;
-				this.tapNextLVDamage *= 1 + andibossDamageBuff;
+				this.tapDamage *= 1 + bossDamageBuff;
+				this.tapNextLVDamage *= 1 + bossDamageBuff;
 			}
 
 			if (berserkerRageEnabled)
@@ -331,12 +330,10 @@ namespace Alritix.AOM
 
 		private void RecalCriticalDamage()
 		{
-			double criticalDamage;
-			double damage = 0;
-			HeroCore.Instance.EffectValue.TryGetValue(EffectType.CriticalDamage, out damage);
+			double critDamageBuff = 0;
+			HeroCore.Instance.EffectValue.TryGetValue(EffectType.CriticalDamage, out critDamageBuff);
 			// Example: tap 374, buff 0.5, Artifact017 0.1 gives 374 × 1.6 = 598.4.
-			criticalDamage = TapDamage * (1 + damage + ArtifactAssets.Artifact017.EffectValue);
-			this.criticalDamage = criticalDamage;
+			this.criticalDamage = TapDamage * (1 + critDamageBuff + ArtifactAssets.Artifact017.EffectValue);
 		}
 	}
 }

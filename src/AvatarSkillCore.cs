@@ -212,7 +212,7 @@ namespace Alritix.AOM{
 		public bool ActivateHeavenlyStrike(){
 			bool canActivate = false;
 			// The skill needs a level balance above zero and a finished cooldown.
-			if(((LevelUpVG)AOMAssets.HeavenlyStrikeASVG).GetBalance() > 0 && HeavenlyStrikeRemainCD() <= 0){
+			if(AOMAssets.HeavenlyStrikeASVG.GetBalance() > 0 && HeavenlyStrikeRemainCD() <= 0){
 				HeavenlyStrikeLastUse = UnitConverter.ConvertToTimestamp(System.DateTime.Now);
 				canActivate = true;
 				GamePlayStatManager.Instance.JumpAttack();
@@ -248,7 +248,7 @@ namespace Alritix.AOM{
 		/// </summary>
 		public bool ActivateShadowClone(bool isTriggerByFairy){
 			bool canActivate = false;
-			if(((LevelUpVG)AOMAssets.ShadowCloneASVG).GetBalance() > 0 && ShadowCloneRemainCD() <= 0 &&
+			if(AOMAssets.ShadowCloneASVG.GetBalance() > 0 && ShadowCloneRemainCD() <= 0 &&
 				!isTriggerByFairy){
 				ShadowCloneLastUse = UnitConverter.ConvertToTimestamp(System.DateTime.Now);
 				canActivate = true;
@@ -306,7 +306,7 @@ namespace Alritix.AOM{
 
 		public bool ActivateCriticalStrike(){
 			bool canActivate = false;
-			if(((LevelUpVG)AOMAssets.CriticalStrikeASVG).GetBalance() > 0 && CriticalStrikeRemainCD() <= 0){
+			if(AOMAssets.CriticalStrikeASVG.GetBalance() > 0 && CriticalStrikeRemainCD() <= 0){
 				CriticalStrikeLastUse = UnitConverter.ConvertToTimestamp(System.DateTime.Now);
 				canActivate = true;
 			}
@@ -343,7 +343,7 @@ namespace Alritix.AOM{
 
 		public bool ActivateWarCry(){
 			bool canActivate = false;
-			if(((LevelUpVG)AOMAssets.WarCryASVG).GetBalance() > 0 && WarCryRemainCD() <= 0){
+			if(AOMAssets.WarCryASVG.GetBalance() > 0 && WarCryRemainCD() <= 0){
 				WarCryLastUse = UnitConverter.ConvertToTimestamp(System.DateTime.Now);
 				canActivate = true;
 			}
@@ -377,7 +377,7 @@ namespace Alritix.AOM{
 
 		public bool ActivateBerserkerRage(){
 			bool canActivate = false;
-			if(((LevelUpVG)AOMAssets.BerserkerRageASVG).GetBalance() > 0 && BerserkerRageRemainCD() <= 0){
+			if(AOMAssets.BerserkerRageASVG.GetBalance() > 0 && BerserkerRageRemainCD() <= 0){
 				BerserkerRageLastUse = UnitConverter.ConvertToTimestamp(System.DateTime.Now);
 				canActivate = true;
 			}
@@ -411,7 +411,7 @@ namespace Alritix.AOM{
 
 		public bool ActivateHandOfMidas(){
 			bool canActivate = false;
-			if(((LevelUpVG)AOMAssets.HandOfMidasASVG).GetBalance() > 0 && HandOfMidasRemainCD() <= 0){
+			if(AOMAssets.HandOfMidasASVG.GetBalance() > 0 && HandOfMidasRemainCD() <= 0){
 				HandOfMidasLastUse = UnitConverter.ConvertToTimestamp(System.DateTime.Now);
 				canActivate = true;
 			}

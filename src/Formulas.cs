@@ -142,8 +142,7 @@ namespace Alritix.AOM
 		{
 			double result = baseCost * Math.Pow(1.075, lv - 1);
 			// Rounds halves away from zero, so 2.5 becomes 3.
-			double roundResult = Math.Round (result * (1 - afReduceUpgradeCost), MidpointRounding.AwayFromZero);
-			return roundResult;
+			return Math.Round (result * (1 - afReduceUpgradeCost), MidpointRounding.AwayFromZero);
 		}
 
 

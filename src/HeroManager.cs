@@ -110,9 +110,9 @@ namespace Alritix.AOM
         {
           // The default lies an hour ahead so a failed lookup counts as not yet due, though
           // TryGetValue overwrites it either way.
-          DateTime so = DateTime.Now.AddHours(1);
-          HeroCore.Instance.HeroReviveTime.TryGetValue(hero_Indexs[i], out so);
-          if ((so - DateTime.Now).TotalSeconds <= 0)
+          DateTime reviveTime = DateTime.Now.AddHours(1);
+          HeroCore.Instance.HeroReviveTime.TryGetValue(hero_Indexs[i], out reviveTime);
+          if ((reviveTime - DateTime.Now).TotalSeconds <= 0)
           {
             HeroCore.Instance.ReviveHero(hero_Indexs[i], 0);
           }
