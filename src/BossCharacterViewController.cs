@@ -312,7 +312,7 @@ namespace Alritix.AOM
                 // The credit label is compared with the live values every frame. Any change made
                 // elsewhere, such as a timed refill or an ad reward, then updates the label and
                 // the interactable flag.
-                if (touchCredit_Text.text != (GalleryCore.Instance.TouchCredit + "/" + GalleryCore.Instance.MaxTouchCredit).ToString())
+                if (touchCredit_Text.text != GalleryCore.Instance.TouchCredit + "/" + GalleryCore.Instance.MaxTouchCredit)
                 {
                     UpdateCharacterTouchCredit();
                 }
@@ -420,15 +420,15 @@ namespace Alritix.AOM
                                 fieldGuideManager.bossCharacter.TouchAnimation();
                                 if (interactable)
                                 {
-                                    GameObject obj = heartObjectPool.GetPooledObject();
+                                    GameObject heart = heartObjectPool.GetPooledObject();
 
                                     // The pool can return nothing when it is empty. In that case
                                     // the heart effect is skipped for this tick.
-                                    if (obj)
+                                    if (heart)
                                     {
-                                        HeartEffectObj heartObj = obj.GetComponent<HeartEffectObj>();
+                                        HeartEffectObj heartObj = heart.GetComponent<HeartEffectObj>();
                                         heartObj.Spawn(pointLevel_Text.transform.position, this);
-                                        obj.SetActive(true);
+                                        heart.SetActive(true);
                                     }
                                 }
                             }
@@ -549,13 +549,13 @@ namespace Alritix.AOM
 
                                     if(interactable)
                                     {
-                                        GameObject obj = heartObjectPool.GetPooledObject();
+                                        GameObject heart = heartObjectPool.GetPooledObject();
 
-                                        if (obj) 
+                                        if (heart) 
                                         {
-                                            HeartEffectObj heartObj = obj.GetComponent<HeartEffectObj>();
+                                            HeartEffectObj heartObj = heart.GetComponent<HeartEffectObj>();
                                             heartObj.Spawn(pointLevel_Text.transform.position, this);
-                                            obj.SetActive(true);
+                                            heart.SetActive(true);
                                         }
                                     }
                                 }
@@ -602,13 +602,13 @@ namespace Alritix.AOM
         /// </summary>
         private void UpdateCharacterTouchCredit()
         {
-            touchCredit_Text.text = (GalleryCore.Instance.TouchCredit + "/" + GalleryCore.Instance.MaxTouchCredit).ToString();
+            touchCredit_Text.text = GalleryCore.Instance.TouchCredit + "/" + GalleryCore.Instance.MaxTouchCredit;
             // The refill timer is shown only while credits are below the max. The max label is
             // shown only at the max.
-            touchCreditRecoverTimer_Text.gameObject.SetActive(!(GalleryCore.Instance.TouchCredit == GalleryCore.Instance.MaxTouchCredit));
+            touchCreditRecoverTimer_Text.gameObject.SetActive(GalleryCore.Instance.TouchCredit != GalleryCore.Instance.MaxTouchCredit);
             maxCredit.SetActive(GalleryCore.Instance.TouchCredit == GalleryCore.Instance.MaxTouchCredit);
             // Rubbing gains exp only with at least one credit and a level of 4 or below.
-            interactable = GalleryCore.Instance.TouchCredit > 0 && !(currPointLevel > 4);
+            interactable = GalleryCore.Instance.TouchCredit > 0 && currPointLevel <= 4;
         }
 
         /// <summary>
@@ -693,7 +693,7 @@ namespace Alritix.AOM
                 }
             }
 
-            interactable = GalleryCore.Instance.TouchCredit > 0 && !(currPointLevel > 4);
+            interactable = GalleryCore.Instance.TouchCredit > 0 && currPointLevel <= 4;
 
             heartEffectLayout_Group.SetActive(currPointLevel <= 4);
             characterPointSliderPanel.SetActive(currPointLevel <= 4);
@@ -714,7 +714,7 @@ namespace Alritix.AOM
             {
                 // Buttons below the new level unlock. The one at index level - 1 shows its pressed
                 // sprite as the current marker.
-                characterPointLevel [i].gameObject.GetComponent<Button>().interactable = i < currPointLevel;
+                characterPointLevel [i].GetComponent<Button>().interactable = i < currPointLevel;
                 characterPointLevel [i].transform.FindChild ("Lock").gameObject.SetActive(i >= currPointLevel);
                 characterPointLevel [i].GetComponent<Image> ().sprite = currPointLevel - 1 == i ? characterPointLevel [i].GetComponent<Button> ().spriteState.pressedSprite : characterPointLevel [i].GetComponent<Button> ().spriteState.highlightedSprite;
 
@@ -733,27 +733,27 @@ namespace Alritix.AOM
 
             SoundManager.instance.PlaySoundWithType(SoundType.LoveLevelUp_1);
 
-			int typeInVh = 0;
+			int rewardRow = 0;
 
 			// The row choice is ordered by girlId: ids parsed below 5 read row 0 and all others
 			// read row 1. girlId must parse as an integer, or int.Parse throws here before any
 			// reward is given.
 			if (int.Parse (currCharacterGallery.girlId) < 5)
-				typeInVh = 0;
+				rewardRow = 0;
 			else
-				typeInVh = 1;
+				rewardRow = 1;
 
-			// Level-up rewards are looked up by row and column: the row is typeInVh and the column
+			// Level-up rewards are looked up by row and column: the row is rewardRow and the column
 			// is currPointLevel - 2. So the first level-up, to level 2, reads column 0, and level
 			// 5 reads column 3. A level of 1 or lower would give a negative column index and
 			// throw.
-			int diamondVal = fieldGuideManager.diamondVal[typeInVh,currPointLevel - 2];
-			int relicVal = fieldGuideManager.relicVal[typeInVh,currPointLevel - 2];
+			int diamondVal = fieldGuideManager.diamondVal[rewardRow,currPointLevel - 2];
+			int relicVal = fieldGuideManager.relicVal[rewardRow,currPointLevel - 2];
 
 			// A relic reward of zero hides the relic image and text, but GiveRelic is still called
 			// with zero. The diamond text is always shown.
-			rewardImageRelic.gameObject.SetActive(relicVal == 0 ? false : true);
-			reward_Text_Relic.gameObject.SetActive (relicVal == 0 ? false : true);
+			rewardImageRelic.gameObject.SetActive(relicVal != 0);
+			reward_Text_Relic.gameObject.SetActive (relicVal != 0);
 
 			reward_Text_Diamond.text = "x " + diamondVal.ToString ();
 			reward_Text_Relic.text = "x " + relicVal.ToString ();
@@ -775,7 +775,7 @@ namespace Alritix.AOM
         {
             pointLevelUp_Animator.Play ("LoveLevelUp_Finish");
 
-            interactable = GalleryCore.Instance.TouchCredit > 0 && !(currPointLevel > 4);
+            interactable = GalleryCore.Instance.TouchCredit > 0 && currPointLevel <= 4;
 
             // The view moves to the level just reached, whichever level was being viewed.
             SelectBossCharacterIndex (currPointLevel);

@@ -70,7 +70,7 @@ namespace Alritix.AOM
                     containerViewController.LoadPagePanel("CharacterView");
 		    	});
                 if(!TutorialManager.Instance.CheckTutorialCompletedById(TutorialManager.TutorialType.BOSSGALLERAY)){
-                    TutorialManager.Instance.UpdateTutorialProgress(8);
+                    TutorialManager.Instance.UpdateTutorialProgress((int)TutorialManager.TutorialType.BOSSGALLERAY);
                 }
             }
         }
@@ -93,11 +93,11 @@ namespace Alritix.AOM
                 // this check.
                 bool _isBossAvailable = (id < FieldGuideManager.Instance.bossCharacterPool.bosses.Count);
                 // Check boss is actual unlocked
-                bool _isBossUnlock = _isBossAvailable? 
+                bool _isBossUnlock = _isBossAvailable &&
                     (
                         GalleryCore.Girls[id].Status == MonsterGirlStatus.Killed ||
                         (EnemyCore.Instance.Stage > bcp.bosses[id].breakLevel[0] && bcp.bosses[id].breakLevel[0] > 0)
-                    ) : false;
+                    );
 
                 // Update Thumbnail
                 if(_isBossAvailable){
@@ -122,9 +122,9 @@ namespace Alritix.AOM
                             if(receiver == null){
                                 receiver = this.gameObject.AddComponent<TutorialReceiver>();
                             }
-                            receiver.TutorialEventSetup(8);
+                            receiver.TutorialEventSetup((int)TutorialManager.TutorialType.BOSSGALLERAY);
                             if(!receiver.isTriggered){
-                                TutorialManager.Instance.TriggerTutorial(8);                                
+                                TutorialManager.Instance.TriggerTutorial((int)TutorialManager.TutorialType.BOSSGALLERAY);                                
                             }
                         }
 

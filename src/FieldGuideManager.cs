@@ -111,7 +111,7 @@ namespace Alritix.AOM
         #region  Upon Start
 
         private IEnumerator LoadFieldGuideView(){
-            GameObject fieldGuideViewPage = (GameObject)Instantiate(Resources.Load("UI/Prefab/FieldGuide/FieldGuideView"));    // Load Tableview              
+            Instantiate(Resources.Load("UI/Prefab/FieldGuide/FieldGuideView"));    // Load Tableview              
             yield return null; // Renders the TableView with the first Moetan loaded
         }
 

@@ -61,9 +61,9 @@ namespace Alritix.AOM
 			// and the ad button stays hidden.
 			if(GalleryCore.Instance.TouchCredit < GalleryCore.Instance.MaxTouchCredit)
 			{
-				if (timeText.gameObject.activeSelf == false)
+				if (!timeText.gameObject.activeSelf)
 					timeText.gameObject.SetActive (true);
-				if (timeMaxText.gameObject.activeSelf == true)
+				if (timeMaxText.gameObject.activeSelf)
 					timeMaxText.gameObject.SetActive (false);
 				
 				// The countdown text comes from RecalTouchCredit.
@@ -71,23 +71,23 @@ namespace Alritix.AOM
 
 				if(Chartboost.hasRewardedVideo(CBLocation.MainMenu))
 				{
-					if (watchAdButton.activeSelf == false)
+					if (!watchAdButton.activeSelf)
 						watchAdButton.SetActive (true);
 				}
 				else
 				{
-					if(watchAdButton.activeSelf == true)
+					if(watchAdButton.activeSelf)
 						watchAdButton.SetActive(false);
 				}
 
 			}
 			else
 			{
-				if (timeText.gameObject.activeSelf == true)
+				if (timeText.gameObject.activeSelf)
 					timeText.gameObject.SetActive (false);
-				if (timeMaxText.gameObject.activeSelf == false)
+				if (!timeMaxText.gameObject.activeSelf)
 					timeMaxText.gameObject.SetActive (true);
-				if(watchAdButton.activeSelf == true)
+				if(watchAdButton.activeSelf)
 					watchAdButton.SetActive(false);
 				
 			}
@@ -126,15 +126,15 @@ namespace Alritix.AOM
 				SelectCurrentField(false);
 			// The quota and ad-button refresh below runs only while ios_reject is active and the
 			// player owns a girl.
-			if (VersionCheckerManager.Instance.VersionPass == true && GalleryCore.Instance.OwnedGirls() == true)
+			if (VersionCheckerManager.Instance.VersionPass && GalleryCore.Instance.OwnedGirls())
 				ios_reject.SetActive(true);
-			if (ios_reject.activeSelf == true && GalleryCore.Instance.OwnedGirls() == true)
+			if (ios_reject.activeSelf && GalleryCore.Instance.OwnedGirls())
 			{
 				if (GalleryCore.Instance.TouchCredit < GalleryCore.Instance.MaxTouchCredit)
 				{
-					if (timeText.gameObject.activeSelf == false)
+					if (!timeText.gameObject.activeSelf)
 						timeText.gameObject.SetActive(true);
-					if (timeMaxText.gameObject.activeSelf == true)
+					if (timeMaxText.gameObject.activeSelf)
 						timeMaxText.gameObject.SetActive(false);
 
 					timeText.text = GalleryCore.Instance.RecalTouchCredit();
@@ -142,9 +142,9 @@ namespace Alritix.AOM
 				}
 				else
 				{
-					if (timeText.gameObject.activeSelf == true)
+					if (timeText.gameObject.activeSelf)
 						timeText.gameObject.SetActive(false);
-					if (timeMaxText.gameObject.activeSelf == false)
+					if (!timeMaxText.gameObject.activeSelf)
 						timeMaxText.gameObject.SetActive(true);
 				}
 				// The label is compared first so it is only reassigned when the credit or cap has
@@ -153,12 +153,12 @@ namespace Alritix.AOM
 					countText.text = GalleryCore.Instance.TouchCredit + "/" + GalleryCore.Instance.MaxTouchCredit;
 				if (GalleryCore.Instance.TouchCredit < GalleryCore.Instance.MaxTouchCredit && Chartboost.hasRewardedVideo(CBLocation.MainMenu))
 				{
-					if (watchAdButton.activeSelf == false)
+					if (!watchAdButton.activeSelf)
 						watchAdButton.SetActive(true);
 				}
 				else
 				{
-					if (watchAdButton.activeSelf == true)
+					if (watchAdButton.activeSelf)
 						watchAdButton.SetActive(false);
 				}
 			}
@@ -174,38 +174,38 @@ namespace Alritix.AOM
             // A zero start point is taken as unset, so the current position is used and the first
             // frame gives no swipe.
             if (this.clickV2 == new Vector2(0, 0))
-                this.clickV2 = (Vector2)Input.mousePosition;
+                this.clickV2 = Input.mousePosition;
 
             if (Input.GetMouseButton(0))
             {
-                var flag = false;
-                var mousePosDelta = Mathf.Abs((Input.mousePosition.x - this.clickV2.x));
+                var swiped = false;
+                var mousePosDelta = Mathf.Abs(Input.mousePosition.x - this.clickV2.x);
 
 				// Dragging right goes to the previous page and dragging left to the next one.
 				// After a swipe the anchor moves to the current point, so one long drag can flip
 				// several pages, one per 100 pixels.
-				if (!flag && mousePosDelta > touchMin)
+				if (mousePosDelta > touchMin)
                 {
-                    if ((Input.mousePosition.x > this.clickV2.x))
+                    if (Input.mousePosition.x > this.clickV2.x)
                     {
 						ChangeField(false);
-                        flag = true;
+                        swiped = true;
                     }
 
-                    if ((Input.mousePosition.x < this.clickV2.x))
+                    if (Input.mousePosition.x < this.clickV2.x)
                     {
 						ChangeField(true);
-                        flag = true;
+                        swiped = true;
                     }
 
-                    // flag is always true here, because a delta above 100 means the x values
+                    // swiped is always true here, because a delta above 100 means the x values
                     // differ.
-                    if (!flag)
-                        this.clickV2 = (Vector2)Input.mousePosition;
+                    if (!swiped)
+                        this.clickV2 = Input.mousePosition;
                 }
 
-                if (flag)
-                    this.clickV2 = (Vector2)Input.mousePosition;
+                if (swiped)
+                    this.clickV2 = Input.mousePosition;
             }
         }
 
@@ -229,28 +229,28 @@ namespace Alritix.AOM
 					    break;
 
                     case TouchPhase.Moved:
-                        var flag = false;
-					    var touchPosDelta = Mathf.Abs((touch.position.x - this.touchV2.x));
+                        var swiped = false;
+					    var touchPosDelta = Mathf.Abs(touch.position.x - this.touchV2.x);
 
-					    if (!flag && touchPosDelta > touchMin)
+					    if (touchPosDelta > touchMin)
                         {
-                            if ((touch.position.x > this.touchV2.x))
+                            if (touch.position.x > this.touchV2.x)
                             {
 							    ChangeField(false);
-                                flag = true;
+                                swiped = true;
                             }
 
-                            if ((touch.position.x < this.touchV2.x))
+                            if (touch.position.x < this.touchV2.x)
                             {
 							    ChangeField(true);
-                                flag = true;
+                                swiped = true;
                             }
 
-						    if (!flag)
+						    if (!swiped)
                                 this.touchV2 = touch.position;
                         }
 
-                        if (flag)
+                        if (swiped)
 						    this.touchV2 = touch.position;
 					    break;
                 }
@@ -388,10 +388,7 @@ namespace Alritix.AOM
 
 		private void SelectCurrentField(bool isInit = false)
 		{
-			if(isInit)
-				fieldGuideLayoutRect.transform.localPosition = new Vector3(-1 * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
-			else
-                fieldGuideLayoutRect.transform.localPosition = new Vector3(-1 * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
+			fieldGuideLayoutRect.transform.localPosition = new Vector3(-1 * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
             allFieldSelectionObj[selectedIndex].transform.localPosition = new Vector3(allFieldSelectionObj[selectedIndex].transform.localPosition.x, allFieldSelectionObj[selectedIndex].transform.localPosition.y, 0);
 
 			
@@ -462,18 +459,18 @@ namespace Alritix.AOM
 
 	    private void UpdateGalleryCell(string id)
 	    {
-		    var gameObjList = new List<GameObject>();
+		    var allCharacterSelectionObj = new List<GameObject>();
 		    for (var i = 0; i < allFieldSelectionObj.Count; i++)
             {
                 for (var j = 0; j < allFieldSelectionObj[i].characterSelectionList.Count; j++)
-                    gameObjList.Add(allFieldSelectionObj[i].characterSelectionList[j]);
+                    allCharacterSelectionObj.Add(allFieldSelectionObj[i].characterSelectionList[j]);
             }
 		    
 			var bossPool = FieldGuideManager.Instance.bossCharacterPool;
-            // The loop bound is <=, so i reaches gameObjList.Count. Only indexes 10 to 23 can set
-            // clearBoss, so bossPool.bosses and gameObjList must hold at least 24 entries when a
-            // key matching one of those ranges arrives.
-            for (var i = 0; i <= gameObjList.Count; i++)
+            // The loop bound is <=, so i reaches allCharacterSelectionObj.Count. Only indexes 10 to
+            // 23 can set clearBoss, so bossPool.bosses and allCharacterSelectionObj must hold at
+            // least 24 entries when a key matching one of those ranges arrives.
+            for (var i = 0; i <= allCharacterSelectionObj.Count; i++)
             {
                 var clearBoss = false;
 
@@ -510,7 +507,7 @@ namespace Alritix.AOM
 					// Saved as "a,b,c" under a key such as Boss_011 for index 10.
 					PlayerPrefs.SetString("Boss_" + (i + 1).ToString("000"), breakLevel[0] + "," + breakLevel[1] + "," + breakLevel[2]);
 			       
-                    if (gameObjList[i] != null)
+                    if (allCharacterSelectionObj[i] != null)
                     {
 						// Bosses whose first break level the player has already passed are marked
 						// Killed. ReachedBreakLevel goes up only on the first change to Killed, so

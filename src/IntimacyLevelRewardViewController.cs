@@ -30,22 +30,22 @@ namespace Alritix.AOM
 
             // Girls with id below 5 read reward row 0 of the value tables and all later girls read
             // row 1.
-            int charId = 0;
+            int rewardRow = 0;
             if(int.Parse(currCharacterGallery.girlId) < 5)
             {
-                charId = 0;
+                rewardRow = 0;
             }
             else
             {
-                charId = 1;
+                rewardRow = 1;
             }
 
             // Fills exactly four affection-level rows, so both label arrays and each table row
             // need at least four entries.
             for (int i=0; i < 4; i++)
             {
-                rewardDesc_Diamond[i].text = "x" + FieldGuideManager.Instance.diamondVal[charId,i].ToString();
-                rewardDesc_Relic[i].text = "x" + FieldGuideManager.Instance.relicVal[charId,i].ToString();
+                rewardDesc_Diamond[i].text = "x" + FieldGuideManager.Instance.diamondVal[rewardRow,i].ToString();
+                rewardDesc_Relic[i].text = "x" + FieldGuideManager.Instance.relicVal[rewardRow,i].ToString();
             }
         }
     }
