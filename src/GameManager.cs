@@ -663,8 +663,8 @@ namespace Alritix.AOM
 			// set.
 			if(PlayerPrefs.GetInt(ReparationViewController.Reparation_PP_KEY + VersionCheckerManager.Instance.CurrentVersion, 0) == 0)
 			{
-				var obj = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/ReparationMenuView"));
-				obj.GetComponent<ReparationViewController>().InitView(null, false);
+				var reparationView = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/ReparationMenuView"));
+				reparationView.GetComponent<ReparationViewController>().InitView(null, false);
 			}
 		}
 		#endregion ScriptLife cycle
@@ -702,7 +702,7 @@ namespace Alritix.AOM
 		{
 			offlineGoldDropBtn.SetActive(false);
 			
-			PlayerPrefs.SetString("last_active_time", UnitConverter.ConvertToTimestamp(DateTime.Now).ToString());
+			PlayerPrefs.SetString(OfflineGoldManager.LAST_ACTIVE_TIME, UnitConverter.ConvertToTimestamp(DateTime.Now).ToString());
 			
 			// The gold balance is recorded as lost before AvatarCore.Prestige runs. Prestige's
 			// return value becomes the relic count that StartRelicDropAnimation splits up later.
@@ -801,8 +801,8 @@ namespace Alritix.AOM
 					{
 						TutorialManager.Instance.TriggerTutorial(5);
 						
-						var obj = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/BossFailedMenuView"));
-						obj.GetComponent<UIOverlayViewController>().InitView(null, false);
+						var bossFailedView = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/BossFailedMenuView"));
+						bossFailedView.GetComponent<UIOverlayViewController>().InitView(null, false);
 					}
 				}
 			}
@@ -838,10 +838,10 @@ namespace Alritix.AOM
 			float y = Mathf.Sin(Mathf.PI * 0.1f * i) * 1;
 			float x = Mathf.Cos(Mathf.PI * 0.1f * i) * 1;
 			
-			GameObject obj = Instantiate(relicForAnimation.gameObject) as GameObject;
-			obj.transform.position = new Vector3(x, y, 0);
-			obj.SetActive(true);
-			obj.GetComponent<RelicDropAnimation>().StartDrop(x, y, x * 6, y * 6, relicIcon.transform.position.x, relicIcon.transform.position.y, amount);
+			GameObject relicPiece = Instantiate(relicForAnimation) as GameObject;
+			relicPiece.transform.position = new Vector3(x, y, 0);
+			relicPiece.SetActive(true);
+			relicPiece.GetComponent<RelicDropAnimation>().StartDrop(x, y, x * 6, y * 6, relicIcon.transform.position.x, relicIcon.transform.position.y, amount);
 		}
 		
 		private IEnumerator HideRelicIcon()
@@ -852,7 +852,6 @@ namespace Alritix.AOM
 		
 		public void StartRelicDropAnimation()
 		{
-			int i = 0;
 			int count = Math.Min(20, relicEarnedFromPrestige);
 			
 			int amount = 1;
@@ -863,7 +862,7 @@ namespace Alritix.AOM
 				remain = relicEarnedFromPrestige % (count - 1);
 			}
 	
-			for(; i < count; i++)
+			for(int i = 0; i < count; i++)
 			{
 				if(i == count - 1)
 				{
@@ -967,8 +966,8 @@ namespace Alritix.AOM
 						{
 							promotionTimer = promotionTime;
 							
-							var obj = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/PromotionMenuView"));
-							obj.GetComponent<PromotionViewContoller>().InitView(null, false);
+							var promotionView = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/PromotionMenuView"));
+							promotionView.GetComponent<PromotionViewContoller>().InitView(null, false);
 						}
 					}
 				}
@@ -1473,8 +1472,8 @@ namespace Alritix.AOM
 		
 		public void ShowStoryIntro()
 		{
-			GameObject obj = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/StoryIntroView"));
-			obj.GetComponent<StoryIntroViewController>().InitView(null, false);
+			GameObject storyIntroView = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/StoryIntroView"));
+			storyIntroView.GetComponent<StoryIntroViewController>().InitView(null, false);
 		}
 		
 		public void ShowEndOfWorld()

@@ -113,8 +113,6 @@ namespace Alritix.AOM
     {
       SoundManager.instance.PlaySoundWithType(SoundType.ButtonTouch_1);
 
-      double goldDropAmount = 0;
-      HeroCore.Instance.EffectValue.TryGetValue(EffectType.GoldDropAmount, out goldDropAmount);
       GameManager.instance.goldPool.GetComponent<GoldPool>().OfflineGoldDrop();
       GoldBalanceEventBuffer.instance.AddValue(offlineGoldDropAmount);
       //給予離線獎勵

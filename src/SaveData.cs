@@ -72,8 +72,8 @@ namespace Alritix.AOM
         public List<int> heroList = new List<int>();
         public List<bool> aliveHeroList = new List<bool>();
         /// <summary>
-        /// Declared as an interface but assigned a live dictionary. UpdateHerosLevel replaces it
-        /// with HeroCore's own instance rather than copying the entries.
+        /// Declared as an interface; UpdateHerosLevel fills it with a copy of HeroCore's revive
+        /// times.
         /// </summary>
         public IDictionary<int, DateTime> heroReviveTimeList = new Dictionary<int, DateTime>();
         public List<int> heroPassiveList = new List<int>();
@@ -299,8 +299,7 @@ namespace Alritix.AOM
 
                     // A stream whose root is some other allowed type, such as a bare list, fails
                     // this cast. The catch also handles that case.
-                    var obj = (SaveData)binaryFormatter.Deserialize(memoryStream);
-                    return obj;
+                    return (SaveData)binaryFormatter.Deserialize(memoryStream);
 
                 }
                 catch (Exception ex)
