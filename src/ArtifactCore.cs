@@ -186,19 +186,19 @@ namespace Alritix.AOM
                 // 25% chance on its own. At most three are removed, so the pool never empties.
                 if (selectables.Count > 3)
                 {
-                    int x = 25;
-                    bool b1 = UnityEngine.Random.Range(0, 100) < x;
-                    bool b2 = UnityEngine.Random.Range(0, 100) < x;
-                    bool b3 = UnityEngine.Random.Range(0, 100) < x;
-                    if (!b1 && selectables.Contains(ArtifactAssets.Artifact030))
+                    int keepChance = 25;
+                    bool keep030 = UnityEngine.Random.Range(0, 100) < keepChance;
+                    bool keep031 = UnityEngine.Random.Range(0, 100) < keepChance;
+                    bool keep032 = UnityEngine.Random.Range(0, 100) < keepChance;
+                    if (!keep030 && selectables.Contains(ArtifactAssets.Artifact030))
                     {
                         selectables.Remove(ArtifactAssets.Artifact030);
                     }
-                    if (!b2 && selectables.Contains(ArtifactAssets.Artifact031))
+                    if (!keep031 && selectables.Contains(ArtifactAssets.Artifact031))
                     {
                         selectables.Remove(ArtifactAssets.Artifact031);
                     }
-                    if (!b3 && selectables.Contains(ArtifactAssets.Artifact032))
+                    if (!keep032 && selectables.Contains(ArtifactAssets.Artifact032))
                     {
                         selectables.Remove(ArtifactAssets.Artifact032);
                     }

@@ -126,14 +126,14 @@ namespace Alritix.AOM
 
             // At max level there is no next level, so the next-level panel and its values are
             // hidden.
-            subContentBG.SetActive(!(item.GetBalance() == item.MaxLevel));
-            nextLevelLabel.gameObject.SetActive(!(item.GetBalance() == item.MaxLevel));
-            baseEffectValue.gameObject.SetActive(!(item.GetBalance() == item.MaxLevel));
-            baseAllDamage.gameObject.SetActive(!(item.GetBalance() == item.MaxLevel));
+            subContentBG.SetActive(item.GetBalance() != item.MaxLevel);
+            nextLevelLabel.gameObject.SetActive(item.GetBalance() != item.MaxLevel);
+            baseEffectValue.gameObject.SetActive(item.GetBalance() != item.MaxLevel);
+            baseAllDamage.gameObject.SetActive(item.GetBalance() != item.MaxLevel);
 
-            lockedImage.gameObject.SetActive((item.GetBalance() <= 0));
+            lockedImage.gameObject.SetActive(item.GetBalance() <= 0);
 
-            salvageBtn.SetActive((item.GetBalance() > 0));
+            salvageBtn.SetActive(item.GetBalance() > 0);
             // The highlighted sprite marks an affordable salvage and the pressed sprite an
             // unaffordable one; the sprite is set only when it differs.
             if (AOMStoreInventory.GetDiamondBalance() >= ArtifactCore.Instance.SalvageCost(item))
@@ -160,10 +160,10 @@ namespace Alritix.AOM
         {
             if (AOMStoreInventory.GetDiamondBalance() >= ArtifactCore.Instance.SalvageCost(item))
             {
-                GameObject obj = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/SalvageConfirmMenuView"));
-                if (obj)
+                GameObject salvageConfirmView = (GameObject)Instantiate(Resources.Load("UI/Prefab/Overlay/SalvageConfirmMenuView"));
+                if (salvageConfirmView)
                 {
-                    SalvageConfirmViewController salvageConfirmViewController = obj.GetComponent<SalvageConfirmViewController>();
+                    SalvageConfirmViewController salvageConfirmViewController = salvageConfirmView.GetComponent<SalvageConfirmViewController>();
                     salvageConfirmViewController.SetMoetifactItem(item);
                     salvageConfirmViewController.InitView(this, false);
                 }

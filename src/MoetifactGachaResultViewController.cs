@@ -72,9 +72,9 @@ namespace Alritix.AOM
         /// </summary>
         void Update()
         {
-            if (isChild == false)
+            if (!isChild)
             {
-                if (scriptOn == true)
+                if (scriptOn)
                 {
                     if (timer > 0)
                     {

@@ -99,7 +99,7 @@ namespace Alritix.AOM
                     notFound = true;
                 }
 
-            } while (match == false && notFound == false);
+            } while (!match && !notFound);
             
             if (notFound)
             {
