@@ -21,12 +21,12 @@ namespace UnityEngine
 		/// </summary>
 		public string name
 		{
-			get { return this is Component ? ((Object)((Component)this).gameObject).objectName : objectName; }
+			get { return this is Component ? ((Component)this).gameObject.objectName : objectName; }
 			set
 			{
 				if (this is Component)
 				{
-					((Object)((Component)this).gameObject).objectName = value;
+					((Component)this).gameObject.objectName = value;
 				}
 				else
 				{
