@@ -140,17 +140,17 @@ namespace Alritix.AOM
             }
         }
 
-        private int GachaCost(int cac)
+        private int GachaCost(int drawNumber)
         {
-            // Cost of the cac-th artifact: floor(cac × 1.35^cac), e.g. 3 gives floor(7.38) = 7.
-            return Mathf.FloorToInt(cac * Mathf.Pow(1.35f, cac));
+            // Cost of draw n: floor(n × 1.35^n), e.g. 3 gives floor(7.38) = 7.
+            return Mathf.FloorToInt(drawNumber * Mathf.Pow(1.35f, drawNumber));
         }
 
         private int GachaCost(IList<ArtifactVG> artifactNotOwned)
         {
             // The next draw is number owned + 1.
-            int cac = ArtifactAssets.Artifacts.Count - artifactNotOwned.Count + 1;
-            return GachaCost(cac);
+            int drawNumber = ArtifactAssets.Artifacts.Count - artifactNotOwned.Count + 1;
+            return GachaCost(drawNumber);
         }
 
         public IList<ArtifactVG> FindOwnedArtifact()
