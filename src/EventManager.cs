@@ -68,7 +68,7 @@ namespace Alritix.AOM
 		public static void CallGalleryUpdate(string id) { if (OnGalleryUpdate != null) OnGalleryUpdate(id); }
 		public static void CallGalleryCharacterButtonUpdate(int id) { if (OnGalleryCharacterButtonUpdate != null) OnGalleryCharacterButtonUpdate(id); }
 		public static void QuickReloadTebleRow() { if (OnQuickReloadTebleRow != null) OnQuickReloadTebleRow(); }
-		public static void FairyLeave(bool tapped) { if (OnFairyLeave != null) OnFairyLeave(tapped); }
+		public static void FairyLeave(bool appearing) { if (OnFairyLeave != null) OnFairyLeave(appearing); }
 		public static void NewAchievementRecord(StatType type) { if (OnNewAchievementRecord != null) OnNewAchievementRecord(type); }
 		public static void NewGalleryReach() { if (OnNewGalleryReach != null) OnNewGalleryReach(); }
 		public static void HeroDead(int heroIdx, DateTime reviveTime) { if (OnHeroDead != null) OnHeroDead(heroIdx, reviveTime); }

@@ -824,9 +824,9 @@ namespace Alritix.AOM
 		
 		
 		#region UpdateLoop
-		private void OnFairyLeave(bool val)
+		private void OnFairyLeave(bool appearing)
 		{
-			isFairyAppearing = val;
+			isFairyAppearing = appearing;
 		}
 		
 		private IEnumerator StartRelicAnimation(int i, int amount)
