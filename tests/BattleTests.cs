@@ -18,6 +18,8 @@ namespace Alritix.AOM.Tests
 		{
 			Game.Start("s\tPLAYER_NAME\tAki\n");
 			Game.Wait(3);
+			// A seeded roll, so the first tap is not a critical hit.
+			UnityEngine.EngineHost.Seed(1);
 			Tap(1);
 			Assert.Matches("(?m)TapDamageText\\(Clone\\): 1$", Game.Screen());
 			Assert.Contains("enemyHPText: 28 HP", Game.Screen());
