@@ -53,7 +53,7 @@ namespace Alritix.AOM
 			StartCoroutine(this.LoadFieldSelectionPage());
 			// Restores the page last viewed; it has to be a valid index into the pages just built.
 			selectedIndex = fieldGuideManager.currPage;
-			SelectCurrentField(true);
+			SelectCurrentField();
 
 			countText.text = GalleryCore.Instance.TouchCredit + "/" + GalleryCore.Instance.MaxTouchCredit;
 
@@ -123,7 +123,7 @@ namespace Alritix.AOM
 			else if(isChangingField)
 				SnapToSelectedField();
 		    else if(!selectedCurrentField)
-				SelectCurrentField(false);
+				SelectCurrentField();
 			// The quota and ad-button refresh below runs only while ios_reject is active and the
 			// player owns a girl.
 			if (VersionCheckerManager.Instance.VersionPass && GalleryCore.Instance.OwnedGirls())
@@ -386,7 +386,7 @@ namespace Alritix.AOM
 
 
 
-		private void SelectCurrentField(bool isInit = false)
+		private void SelectCurrentField()
 		{
 			fieldGuideLayoutRect.transform.localPosition = new Vector3(-1 * allFieldSelectionObj[selectedIndex].transform.localPosition.x,0,0);
             allFieldSelectionObj[selectedIndex].transform.localPosition = new Vector3(allFieldSelectionObj[selectedIndex].transform.localPosition.x, allFieldSelectionObj[selectedIndex].transform.localPosition.y, 0);
